@@ -1,0 +1,15 @@
+using System;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        switch (args.Length > 0 ? args[0] : "")
+        {
+            case "pdf": PdfExample.Run(); return 0;
+            default:
+                Console.WriteLine("usage: Examples.exe pdf");
+                return 1;
+        }
+    }
+}
