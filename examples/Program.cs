@@ -7,8 +7,9 @@ static class Program
         switch (args.Length > 0 ? args[0] : "")
         {
             case "pdf": PdfExample.Run(); return 0;
+            case "rotor": RotorExample.Run(); return 0;
             default:
-                Console.WriteLine("usage: Examples.exe pdf");
+                Console.WriteLine("usage: Examples.exe pdf|rotor");
                 return 1;
         }
     }

@@ -103,6 +103,7 @@ namespace Rotor
                 Berakna_rotor.Rotorresultat.Q_tilluft_total = this.interpolera(Berakna_rotor.Rotor_1.h_vag, Berakna_rotor.Rotor_1.Berakningsdata.h_vag, Berakna_rotor.Rotor_2.Berakningsdata.h_vag, Berakna_rotor.Rotorresultat_1.Q_tilluft_total, Berakna_rotor.Rotorresultat_2.Q_tilluft_total);
                 Berakna_rotor.Rotorresultat.Q_franluft_total = this.interpolera(Berakna_rotor.Rotor_1.h_vag, Berakna_rotor.Rotor_1.Berakningsdata.h_vag, Berakna_rotor.Rotor_2.Berakningsdata.h_vag, Berakna_rotor.Rotorresultat_1.Q_franluft_total, Berakna_rotor.Rotorresultat_2.Q_franluft_total);
                 Berakna_rotor.Rotorresultat.Q_tilluft_exklusive_lackageflode_och_renblasningsflode = this.interpolera(Berakna_rotor.Rotor_1.h_vag, Berakna_rotor.Rotor_1.Berakningsdata.h_vag, Berakna_rotor.Rotor_2.Berakningsdata.h_vag, Berakna_rotor.Rotorresultat_1.Q_tilluft_exklusive_lackageflode_och_renblasningsflode, Berakna_rotor.Rotorresultat_2.Q_tilluft_exklusive_lackageflode_och_renblasningsflode);
+                Berakna_rotor.Rotorresultat.Q_franluft_exklusive_lackageflode_och_renblasningsflode = this.interpolera(Berakna_rotor.Rotor_1.h_vag, Berakna_rotor.Rotor_1.Berakningsdata.h_vag, Berakna_rotor.Rotor_2.Berakningsdata.h_vag, Berakna_rotor.Rotorresultat_1.Q_franluft_exklusive_lackageflode_och_renblasningsflode, Berakna_rotor.Rotorresultat_2.Q_franluft_exklusive_lackageflode_och_renblasningsflode);
                 Berakna_rotor.Rotorresultat.v_tilluft = this.interpolera(Berakna_rotor.Rotor_1.h_vag, Berakna_rotor.Rotor_1.Berakningsdata.h_vag, Berakna_rotor.Rotor_2.Berakningsdata.h_vag, Berakna_rotor.Rotorresultat_1.v_tilluft, Berakna_rotor.Rotorresultat_2.v_tilluft);
                 Berakna_rotor.Rotorresultat.v_franluft = this.interpolera(Berakna_rotor.Rotor_1.h_vag, Berakna_rotor.Rotor_1.Berakningsdata.h_vag, Berakna_rotor.Rotor_2.Berakningsdata.h_vag, Berakna_rotor.Rotorresultat_1.v_franluft, Berakna_rotor.Rotorresultat_2.v_franluft);         
             }
@@ -307,6 +308,7 @@ namespace Rotor
             else
             {
                 Rotorberakning.x_franluft_nedstroms_rotor = Rotorberakning.x_franluft_uppstroms_rotor;
+                Rotorberakning.x_franluft_nedstroms_rotor_utan_lackageflode_och_renblasningsflode = Rotorberakning.x_franluft_uppstroms_rotor;
             }
             Rotorberakning.m_franluft_nedstroms_rotor = Rotorberakning.m_franluft_nedstroms_rotor_torr * (1 + Rotorberakning.x_franluft_nedstroms_rotor);
             // This is the energy balance on dry mass. The enthalpy leaving the supply side goes to
