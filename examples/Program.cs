@@ -8,8 +8,9 @@ static class Program
         {
             case "pdf": PdfExample.Run(); return 0;
             case "rotor": RotorExample.Run(); return 0;
+            case "ecoheater": EcoHeaterExample.Run(); return 0;
             default:
-                Console.WriteLine("usage: Examples.exe pdf|rotor");
+                Console.WriteLine("usage: Examples.exe pdf|rotor|ecoheater");
                 return 1;
         }
     }

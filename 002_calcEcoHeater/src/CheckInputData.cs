@@ -97,8 +97,8 @@ namespace calcEcoHeater
 			{
 				result |= 4;
 			}
-			// Bits 8 and 16 stay set until the matching setter clears them, so they carry over
-			// between calls.
+			// Bits 8 and 16 stay set until the matching setter clears them; calc_ecoheater clears
+			// bit 8 at its start.
 			if (this.errReCalc)
 			{
 				result |= 8;

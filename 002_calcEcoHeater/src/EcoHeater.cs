@@ -107,6 +107,8 @@ namespace calcEcoHeater
             inData.RhAirInPcnt = (RhAirInPcnt/100);               
             inData.volFlowAir_m3PerSec = volFlowAir_m3PerSec; 
             inData.T_evaporation_start = -1.6;
+            ConvergenceIsReached = false;
+            checkInputData.setErrReCalc(0);
 
             returnVal = unit.calcUnitProperties(dataPath, inData.unitType, inData.waterGlycolPcnt, 134, 93.0f);
             if (returnVal != 0)         // an error has occured in unit-file 
@@ -127,7 +129,7 @@ namespace calcEcoHeater
             inData.T_evaporation_max = inData.tempAirIn - unit.suctionSuperheat;
 
             // Read EcoHeater Compressor capacity-file into a float matrix 
-            csvCompressor.ReadCsvFile(System.IO.Path.Combine(dataPath, "EcoHeaterCompressor.csv"), out csvError);
+            csvCompressor.ReadCsvFile(System.IO.Path.Combine(dataPath, "EcoHeaterCompressor.csv"), ref csvError);
             if (csvError == true)
             {
                 // Code 5001 means the compressor file could not be read, and 6001 means the
@@ -141,7 +143,7 @@ namespace calcEcoHeater
             csvCompressor.extrapolateRowsInArray(15, 4, 0, 30); // from and including row#15, column#4 & Compressor freq. 30Hz
 
             // Read EcoHeater Condenser capacity-file into a float matrix
-            csvCondenser.ReadCsvFile(System.IO.Path.Combine(dataPath, "EcoHeaterCondenser.csv"), out csvError);
+            csvCondenser.ReadCsvFile(System.IO.Path.Combine(dataPath, "EcoHeaterCondenser.csv"), ref csvError);
             if (csvError == true)
             {
                 return returnVal = 6001;
@@ -245,11 +247,11 @@ namespace calcEcoHeater
                     return returnVal;
                 }
                 // Code 3 means no convergence within the caller's limit or the unit file's limit.
-                if (i >= maxNbrOfIterations)
+                if (i + 1 >= maxNbrOfIterations)
                 {
                     return returnVal = 3;
                 }
-                if (i >= unit.n_antal_iterationer_max)
+                if (i + 1 >= unit.n_antal_iterationer_max)
                 {
                     return returnVal = 3;
                 }
@@ -340,7 +342,7 @@ namespace calcEcoHeater
             inData.T_evaporation_min = (float)-1.6;
 
             //EVAPORATOR
-            coilIterationResult= evaporator.calc_evaporator(coilCalc_inData, inData, unit, out returnVal);
+            coilIterationResult= evaporator.calc_evaporator(coilCalc_inData, inData, unit, ref returnVal);
             outData[i].tempEvaporation = (float)coilIterationResult.T_forangning_kondensering;
 
             checkInputData.setErrReCalc(returnVal);
@@ -357,7 +359,7 @@ namespace calcEcoHeater
             }
 
             //CONDENSER
-            returnVal = condenser.calc_condenserCsv(csvCondenser, inData.unitType, outData[i - 1].volFlowWater_lPerSec, inData.tempWaterInC, outData[i - 1].dTWater, inData.waterGlycolPcnt, outData[i - 1].heatingCapacity, out outData[i].heatingDeltaCapacity, out outData[i].dTWaterOutTCond, out outData[i].tempCondensation, out dT);
+            returnVal = condenser.calc_condenserCsv(csvCondenser, inData.unitType, outData[i - 1].volFlowWater_lPerSec, inData.tempWaterInC, outData[i - 1].dTWater, inData.waterGlycolPcnt, outData[i - 1].heatingCapacity, ref outData[i].heatingDeltaCapacity, ref outData[i].dTWaterOutTCond, ref outData[i].tempCondensation, ref dT);
             if (returnVal != 0)
             {
                 return returnVal;
@@ -371,7 +373,7 @@ namespace calcEcoHeater
             }
             
             //COMPRESSOR
-            returnVal = compressor.calc_compressor(csvCompressor, unit, inData, unit.unitType, outData[i].tempEvaporation, outData[i].tempCondensation, unit.TCondensationMaxC, outData[i].dTWaterOutTCond, outData[i - 1].volFlowWater_lPerSec, inData.tempWaterInC, outData[0].desiredCoolingCapacity_kW, out outData[i].compressorCoolingCapacity_kW, out outData[i].COPCooling, out outData[i].compressorFreqHz);
+            returnVal = compressor.calc_compressor(csvCompressor, unit, inData, unit.unitType, outData[i].tempEvaporation, outData[i].tempCondensation, unit.TCondensationMaxC, outData[i].dTWaterOutTCond, outData[i - 1].volFlowWater_lPerSec, inData.tempWaterInC, outData[0].desiredCoolingCapacity_kW, ref outData[i].compressorCoolingCapacity_kW, ref outData[i].COPCooling, ref outData[i].compressorFreqHz);
             if (returnVal != 0)
             {
                 return returnVal;
@@ -385,7 +387,7 @@ namespace calcEcoHeater
             outData[i].COPHeating = outData[i].heatingCapacity / outData[i].compressorElP_kW;
 
             // discharge superheat
-            returnVal = dischargeSH.calc_dischargeSH(unit, outData[i].tempEvaporation, outData[i].tempCondensation, unit.suctionSuperheat, unit.subCooling, outData[i].compressorCoolingCapacity_kW, outData[i].compressorElP_kW, out outData[i].dischargeSuperheat);
+            returnVal = dischargeSH.calc_dischargeSH(unit, outData[i].tempEvaporation, outData[i].tempCondensation, unit.suctionSuperheat, unit.subCooling, outData[i].compressorCoolingCapacity_kW, outData[i].compressorElP_kW, ref outData[i].dischargeSuperheat);
             if (returnVal != 0)
             {
                 return returnVal;
@@ -404,7 +406,7 @@ namespace calcEcoHeater
             upStreamAir.x = outData[i].humidityAirIn;
             upStreamAir.m_torr = outData[i].massFlow_mDry;
 
-            calcAirAfterEvaporator.calc_AirAfterEvaporator(upStreamAir, outData[i].compressorCoolingCapacity_kW, unit.n_evaporation, out downStreamAir);
+            calcAirAfterEvaporator.calc_AirAfterEvaporator(upStreamAir, outData[i].compressorCoolingCapacity_kW, unit.n_evaporation, ref downStreamAir);
 
             outData[i].tempExhaust = (float)downStreamAir.T;               
             outData[i].humidityExhaustAir = (float)downStreamAir.x;
@@ -565,7 +567,7 @@ namespace calcEcoHeater
             inData.T_evaporation_start = (float)-1.6;
 
             // EVAPORATOR
-            coilIterationResult = evaporator.calc_evaporator(coilCalc_inData, inData, unit, out returnVal);
+            coilIterationResult = evaporator.calc_evaporator(coilCalc_inData, inData, unit, ref returnVal);
             checkInputData.setErrReCalc(returnVal);
             if (returnVal != 0)
             {
@@ -578,7 +580,7 @@ namespace calcEcoHeater
             outData[i].dischargeSuperheat = unit.dischargeSuperheatStarValue;
 
             // COMPRESSOR
-            returnVal = compressor.calc_compressor(csvCompressor, unit, inData, unit.unitType, outData[i].tempEvaporation, outData[i].tempCondensation, unit.TCondensationMaxC, unit.dTCondensationWaterStartValue, outData[i].volFlowWater_lPerSec, inData.tempWaterInC, outData[0].desiredCoolingCapacity_kW, out outData[i].compressorCoolingCapacity_kW, out outData[i].COPCooling, out outData[i].compressorFreqHz);
+            returnVal = compressor.calc_compressor(csvCompressor, unit, inData, unit.unitType, outData[i].tempEvaporation, outData[i].tempCondensation, unit.TCondensationMaxC, unit.dTCondensationWaterStartValue, outData[i].volFlowWater_lPerSec, inData.tempWaterInC, outData[0].desiredCoolingCapacity_kW, ref outData[i].compressorCoolingCapacity_kW, ref outData[i].COPCooling, ref outData[i].compressorFreqHz);
             if (returnVal != 0)
             {
                 return returnVal;

@@ -231,6 +231,13 @@ namespace calcEcoHeater
                     break;
                 }
 
+                // Stops as soon as the rated capacity meets the tolerance, so the temperature
+                // returned is the one that capacity belongs to.
+                if (Math.Abs((coilCalc_inData.P_capacityCoilDesired - coilIteration.P_batteri) / coilCalc_inData.P_capacityCoilDesired) <= 0.001)
+                {
+                    break;
+                }
+
                 // On the first pass no slope exists yet, so the guess is nudged by 1 K to obtain a
                 // second point. For an evaporator the nudge is downward if the result sits above
                 // the superheat limit and upward otherwise. For a condenser it is always downward.
