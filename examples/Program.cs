@@ -9,8 +9,9 @@ static class Program
             case "pdf": PdfExample.Run(); return 0;
             case "rotor": RotorExample.Run(); return 0;
             case "ecoheater": EcoHeaterExample.Run(); return 0;
+            case "heatpump": HeatPumpExample.Run(); return 0;
             default:
-                Console.WriteLine("usage: Examples.exe pdf|rotor|ecoheater");
+                Console.WriteLine("usage: Examples.exe pdf|rotor|ecoheater|heatpump");
                 return 1;
         }
     }

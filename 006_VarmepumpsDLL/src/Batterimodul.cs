@@ -62,11 +62,11 @@ namespace VarmepumpsDLL {
         public Batteriberakningssammanstallning batteriiteration_kondensor(Batteriberakning_indata Batteriberakningsindata, Indata Data, int n_aktiva_kretsar) {  // kondensor
 
             Batteriiterationsresultat temp_result = new Batteriiterationsresultat(1);
-            Batteriiteration_forangare.Krets_1 = temp_result;
-            Batteriiteration_forangare.Krets_2 = temp_result;
-            Batteriiteration_forangare.Krets_3 = temp_result;
-            Batteriiteration_forangare.Samtliga_kretsar = temp_result;
-            Batteriiteration_forangare.Totalt = temp_result;
+            Batteriiteration_kondensor.Krets_1 = temp_result;
+            Batteriiteration_kondensor.Krets_2 = temp_result;
+            Batteriiteration_kondensor.Krets_3 = temp_result;
+            Batteriiteration_kondensor.Samtliga_kretsar = temp_result;
+            Batteriiteration_kondensor.Totalt = temp_result;
 
             // ett krets block
             if (Data.n_kretsar == 1) {
@@ -621,14 +621,14 @@ namespace VarmepumpsDLL {
                             // At the maximum condensing temperature, if the capacity is still
                             // short of target, the temperature is set 1 K below the cap instead of
                             // at it.
-                            if (Batteriiteration.P_batteri < Batteriiteration.P_onskad) { ACMS_indata.CondTemp = ACMS_indata.CondTemp - 1; }
+                            if (Batteriiteration.P_batteri < Batteriberakningsindata.P_onskad) { ACMS_indata.CondTemp = ACMS_indata.CondTemp - 1; }
                         }
                     }
                     else {
                         if (batteriIndata.FluidData_input.tEvaporationOrCondensation > Data.T_kondensering_max)
                         {
                             batteriIndata.FluidData_input.tEvaporationOrCondensation = Data.T_kondensering_max;
-                            if (Batteriiteration.P_batteri < Batteriiteration.P_onskad) { batteriIndata.FluidData_input.tEvaporationOrCondensation = batteriIndata.FluidData_input.tEvaporationOrCondensation - 1; }
+                            if (Batteriiteration.P_batteri < Batteriberakningsindata.P_onskad) { batteriIndata.FluidData_input.tEvaporationOrCondensation = batteriIndata.FluidData_input.tEvaporationOrCondensation - 1; }
                         }
                     }
                 }
@@ -682,7 +682,7 @@ namespace VarmepumpsDLL {
                     // would cross the superheat or subcooling limit.
                     batteritemperatur2 = Batteriiteration.T_forangning_kondensering;
                     if (Batteriberakningsindata.kondensorberakning == false) {
-                        if (Batteriiteration.T_forangning_kondensering > Batteriberakningsindata.T - Batteriberakningsindata.Delta_T_overhettning - 0.1 + 1.0) {
+                        if (Batteriiteration.T_forangning_kondensering > Batteriberakningsindata.T - Batteriberakningsindata.Delta_T_overhettning - 0.1 - 1.0) {
                             Batteriiteration.T_forangning_kondensering = Batteriiteration.T_forangning_kondensering - 1.0;
                         } else {
                             Batteriiteration.T_forangning_kondensering = Batteriiteration.T_forangning_kondensering + 1.0;

@@ -44,7 +44,6 @@ namespace VarmepumpsDLL
                 {
                     Kompressorindata.P_kyla_onskad_Krets_1 = Kompressorindata.P_kyla_onskad;
                 }
-                Kompressorindata.P_kyla_onskad_Krets_1 = Kompressorindata.P_kyla_onskad;
 
                 Kompressorberakning = kompressorberakning_varvtalsstyrd(Kompressorindata, Konstanter, false);
                 Kompressorberakning.P_kyla_Krets_1 = Kompressorberakning.P_kyla;

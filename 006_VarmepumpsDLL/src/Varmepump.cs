@@ -868,14 +868,14 @@ namespace VarmepumpsDLL
                 kylberakning_resultat[i_tabell_start].Forangardata.T_forangning_Krets_2 = kylberakning_resultat[i_tabell_start].Forangardata.Batterisammanstallning.Krets_2.T_forangning;
                 kylberakning_resultat[i_tabell_start].Forangardata.T_forangning_Krets_3 = kylberakning_resultat[i_tabell_start].Forangardata.Batterisammanstallning.Krets_3.T_forangning;
 
-                // Both branches pass the evaporator's reached power as the compressor demand.
+                // The compressor demand is the smaller of the evaporator's reached and wanted power.
                 if (kylberakning_resultat[i_tabell_start].Forangardata.P_erhallen < kylberakning_resultat[i_tabell_start].Forangardata.P_onskad)
                 {
                     Kompressorberakningsindata.P_kyla_onskad = kylberakning_resultat[i_tabell_start].Forangardata.P_erhallen;
                 }
                 else
                 {
-                    Kompressorberakningsindata.P_kyla_onskad = kylberakning_resultat[i_tabell_start].Forangardata.P_erhallen;
+                    Kompressorberakningsindata.P_kyla_onskad = kylberakning_resultat[i_tabell_start].Forangardata.P_onskad;
                 }
                 if (i_tabell_start == 0)
                 {
@@ -940,7 +940,7 @@ namespace VarmepumpsDLL
                 // is estimated from the minimum outlet temperature and n_forangning instead.
                 if (batteriiteration_forangare.Totalt.T == 0.0)
                 {
-                    kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.h = kylberakning_resultat[i_tabell_start].Forangardata.h - kylberakning_resultat[i_tabell_start].Kompressordata.P_kyla / kylberakning_resultat[i_tabell_start].Tilluftsdata_onskad.m_torr;
+                    kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.h = kylberakning_resultat[i_tabell_start].Forangardata.h - kylberakning_resultat[i_tabell_start].Kompressordata.P_kyla / kylberakning_resultat[i_tabell_start].Forangardata.m_torr;
                     kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.x_mattad_luft = airData.calcRhAndTempToAbsHumidity(kylberakning_indata.T_nedstroms_forangare_min_varmepump, 1.0);
                     kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.x = kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.x_mattad_luft * kylberakning_indata.n_forangning;
                     kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.T = airData.calcEnthalpyAndHumidityToTemp(kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.h, kylberakning_resultat[i_tabell_start].Franluft_uppstroms_rotor_data.x);

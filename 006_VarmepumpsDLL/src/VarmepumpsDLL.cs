@@ -618,6 +618,7 @@ namespace VarmepumpsDLL
 
                 // Only these rotor fields are copied from the arguments. Size, diameter type and
                 // the calculation constants keep their default values.
+                Data.Rotor.typ = typ;
                 Data.Rotor.struktur = struktur;
                 Data.Rotor.C_tryckfall = C_tryckfall;
                 Data.Rotor.C_verkningsgrad = C_verkningsgrad;

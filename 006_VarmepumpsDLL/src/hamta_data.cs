@@ -1,4 +1,3 @@
-using RotorDLL;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
