@@ -10,8 +10,9 @@ static class Program
             case "rotor": RotorExample.Run(); return 0;
             case "ecoheater": EcoHeaterExample.Run(); return 0;
             case "heatpump": HeatPumpExample.Run(); return 0;
+            case "cooler": CoolerExample.Run(); return 0;
             default:
-                Console.WriteLine("usage: Examples.exe pdf|rotor|ecoheater|heatpump");
+                Console.WriteLine("usage: Examples.exe pdf|rotor|ecoheater|heatpump|cooler");
                 return 1;
         }
     }

@@ -461,10 +461,10 @@ namespace KylmaskinsDLL
                         kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_1 = kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_1;
                         kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_2 = kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_2;
                         kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_3 = kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_3;
-                        // From the third pass on, the condensing temperature is the mean of the
+                        // On the third pass, the condensing temperature is the mean of the
                         // last two passes, which damps oscillation. For example, 50 °C and 54 °C
-                        // give 52 °C. For i > 1 the three-pass branch below is never reached.
-                        if(i > 1)
+                        // give 52 °C. From the fourth pass on, the last three passes are averaged.
+                        if(i == 2)
                         {
                             kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_1 = (kylberakning_resultat[i - 2].Kondensordata.T_kondensering_Krets_1 + kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_1) / 2;
                             kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_2 = (kylberakning_resultat[i - 2].Kondensordata.T_kondensering_Krets_2 + kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_2) / 2;
@@ -576,17 +576,18 @@ namespace KylmaskinsDLL
                     kylberakning_resultat[i].Avluftsdata.m = kylberakning_resultat[i].Rotordata.Rotorresultat.m_franluft_nedstroms_rotor;
                     kylberakning_resultat[i].Avluftsdata.m_torr = kylberakning_resultat[i].Rotordata.Rotorresultat.m_franluft_nedstroms_rotor_torr;
                     kylberakning_resultat[i].Avluftsdata.V = kylberakning_resultat[i].Avluftsdata.m / kylberakning_resultat[i].Avluftsdata.rho;
+                    kylberakning_resultat[i].Avluftsdata.V_rho_12 = kylberakning_resultat[i].Avluftsdata.m / 1.2;
                 }
                 else //ACR berakning
                 {
                     kylberakning_resultat[i].Franluft_uppstroms_rotor_data = kylberakning_resultat[i].Franluftsdata;
                     if (i == 0)
                     {
-                        kylberakning_resultat[i].Rotordata = rotormodul.berakna_rotor(kylberakning_indata.Rotor, kylberakning_resultat[i].Uteluftsdata, kylberakning_resultat[i].Tilluftsdata_onskad, kylberakning_resultat[i].Franluft_uppstroms_rotor_data, true);
+                        kylberakning_resultat[i].Rotordata = rotormodul.berakna_rotor(kylberakning_indata.Rotor, kylberakning_resultat[i].Uteluftsdata, kylberakning_resultat[i].Tilluftsdata_onskad, kylberakning_resultat[i].Franluft_uppstroms_rotor_data, kylberakning_indata.rotordrift);
                     }
                     else
                     {
-                        kylberakning_resultat[i].Rotordata = rotormodul.berakna_rotor(kylberakning_indata.Rotor, kylberakning_resultat[i].Uteluftsdata, kylberakning_resultat[i - 1].Forangardata_rotor, kylberakning_resultat[i].Franluft_uppstroms_rotor_data, true);
+                        kylberakning_resultat[i].Rotordata = rotormodul.berakna_rotor(kylberakning_indata.Rotor, kylberakning_resultat[i].Uteluftsdata, kylberakning_resultat[i - 1].Forangardata_rotor, kylberakning_resultat[i].Franluft_uppstroms_rotor_data, kylberakning_indata.rotordrift);
                     }
 
                     //Franluft_nedstroms_rotor_data
@@ -634,7 +635,7 @@ namespace KylmaskinsDLL
                         kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_1 = kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_1;
                         kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_2 = kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_2;
                         kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_3 = kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_3;
-                        if (i > 1)
+                        if (i == 2)
                         {
                             kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_1 = (kylberakning_resultat[i - 2].Kondensordata.T_kondensering_Krets_1 + kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_1) / 2;
                             kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_2 = (kylberakning_resultat[i - 2].Kondensordata.T_kondensering_Krets_2 + kylberakning_resultat[i - 1].Kondensordata.T_kondensering_Krets_2) / 2;
@@ -709,6 +710,7 @@ namespace KylmaskinsDLL
                     kylberakning_resultat[i].Avluftsdata.m_torr = kylberakning_resultat[i].Franluft_nedstroms_rotor_data.m_torr;
                     kylberakning_resultat[i].Avluftsdata.m = kylberakning_resultat[i].Franluft_nedstroms_rotor_data.m;
                     kylberakning_resultat[i].Avluftsdata.V = kylberakning_resultat[i].Avluftsdata.m / kylberakning_resultat[i].Avluftsdata.rho;
+                    kylberakning_resultat[i].Avluftsdata.V_rho_12 = kylberakning_resultat[i].Avluftsdata.m / 1.2;
                 }
 
                 //DATA TILL FÖRÅNGARBERÄKNING********************************************************
@@ -915,8 +917,8 @@ namespace KylmaskinsDLL
                 {
                     if (kylberakning_resultat[i].Kompressordata.n_aktiva_kretsar != 1)
                     {
-                            kylberakning_resultat[i].Kompressordata.P_varme = kylberakning_resultat[i].Kondensordata.Batterisammanstallning.Totalt.P_batteri;
                             kylberakning_resultat[i].Kompressordata.COP_varme = kylberakning_resultat[i].Kompressordata.COP_varme - kylberakning_indata.Delta_COP * (kylberakning_resultat[i].Kompressordata.P_varme - kylberakning_resultat[i].Kondensordata.Batterisammanstallning.Totalt.P_batteri) / kylberakning_resultat[i].Kompressordata.P_varme;
+                            kylberakning_resultat[i].Kompressordata.P_varme = kylberakning_resultat[i].Kondensordata.Batterisammanstallning.Totalt.P_batteri;
                             kylberakning_resultat[i].Kompressordata.COP_kyla = kylberakning_resultat[i].Kompressordata.COP_varme - 1;
                             kylberakning_resultat[i].Kompressordata.P_el = kylberakning_resultat[i].Kompressordata.P_varme / kylberakning_resultat[i].Kompressordata.COP_varme;
                             kylberakning_resultat[i].Kompressordata.P_kyla = kylberakning_resultat[i].Kompressordata.COP_kyla * kylberakning_resultat[i].Kompressordata.P_el;
@@ -929,7 +931,7 @@ namespace KylmaskinsDLL
                 //Tilluftsdata_erhallen
                 if (forangarresultat.Totalt.T == 0)
                 {
-                    kylberakning_resultat[i].Tilluftsdata_erhallen.h = kylberakning_resultat[i].Forangardata.h - kylberakning_resultat[i].Forangardata.P_onskad / kylberakning_resultat[i].Tilluftsdata_onskad.m_torr;
+                    kylberakning_resultat[i].Tilluftsdata_erhallen.h = kylberakning_resultat[i].Forangardata.h - kylberakning_resultat[i].Kompressordata.P_kyla / kylberakning_resultat[i].Tilluftsdata_onskad.m_torr;
                     kylberakning_resultat[i].Tilluftsdata_erhallen.x = kylberakning_resultat[i].Tilluftsdata_onskad.x;
                     kylberakning_resultat[i].Tilluftsdata_erhallen.T = airData.calcEnthalpyAndHumidityToTemp(kylberakning_resultat[i].Tilluftsdata_erhallen.h, kylberakning_resultat[i].Tilluftsdata_erhallen.x);
                     kylberakning_resultat[i].Tilluftsdata_erhallen.x_mattad_luft = airData.calcRhAndTempToAbsHumidity(kylberakning_resultat[i].Tilluftsdata_erhallen.T, 1);
@@ -1027,6 +1029,8 @@ namespace KylmaskinsDLL
                 {
                     kylberakning_resultat[i].n_hygrorotoravbrott = 1;
                 }
+
+                kylberakning_resultat[i].COP_total = (kylberakning_resultat[i].Kompressordata.P_kyla - kylberakning_resultat[i].Rotordata.Rotorresultat.Q_tilluft_exklusive_lackageflode_och_renblasningsflode) / kylberakning_resultat[i].Kompressordata.P_el;
 
                 //Energikontroll på hela systemet
                 kylberakning_resultat[i].Q_varme_tilluft = kylberakning_resultat[i].Uteluftsdata.m_torr * kylberakning_resultat[i].Uteluftsdata.h - kylberakning_resultat[i].Tilluftsdata_erhallen.m_torr * kylberakning_resultat[i].Tilluftsdata_erhallen.h - Math.Abs(kylberakning_resultat[i].Rotordata.Rotorresultat.Q_tilluft_total) + kylberakning_resultat[i].Kompressordata.P_el;

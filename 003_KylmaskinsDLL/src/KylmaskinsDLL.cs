@@ -220,6 +220,7 @@ namespace KylmaskinsDLL
             Data.rotordrift = rotordrift;
 
             // rotor
+            Data.Rotor.typ = typ;
             Data.Rotor.struktur = struktur;
             Data.Rotor.C_tryckfall = C_tryckfall;
             Data.Rotor.C_verkningsgrad = C_verkningsgrad;

@@ -1,4 +1,4 @@
-using Rotor;
+using RotorDLL = Rotor.RotorDLL;
 
 namespace VarmepumpsDLL
 {
@@ -113,11 +113,13 @@ namespace VarmepumpsDLL
 
 
     /// <summary>
-    /// Holds the heat-pump program's version string, which is set only by the int constructor.
+    /// Holds the heat-pump and cooling-machine programs' version strings, which are set only by
+    /// the int constructor.
     /// </summary>
     public struct version
     {
         public string varmepumpsprogram;
+        public string kylmaskinsprogram;
         /// <summary>
         /// The parameter i is ignored. It exists because a struct cannot declare its own
         /// parameterless constructor.
@@ -125,6 +127,7 @@ namespace VarmepumpsDLL
         public version(int i)
         {
             varmepumpsprogram = "1.0";
+            kylmaskinsprogram = "1.0";
         }
     }
 
