@@ -316,9 +316,8 @@ namespace CadLibCCW
          }
 
          PaperSize paperSize; 
-         // Only the maximum corner is compared, not width against height. A drawing offset far in
-         // Y can be judged portrait even if it is wider than it is tall.
-         if (bounds.Max.Y > bounds.Max.X)
+         // Portrait when the extents are taller than they are wide, wherever the drawing lies.
+         if (bounds.Max.Y - bounds.Min.Y > bounds.Max.X - bounds.Min.X)
          {
             paperSize = PaperSizes.GetPaperSize(PaperKind.A4); // Portrait orientation is the default
          }
