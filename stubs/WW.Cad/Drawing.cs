@@ -163,8 +163,9 @@ namespace WW.Cad.Drawing
             Bounds3D bounds = calculator.Bounds;
             double width = bounds.Initialized ? System.Math.Max(bounds.Max.X - bounds.Min.X, 1e-9) : 1;
             double height = bounds.Initialized ? System.Math.Max(bounds.Max.Y - bounds.Min.Y, 1e-9) : 1;
-            double scale = System.Math.Min(maxSize.Width / width, maxSize.Height / height) * 0.95;
-            Bitmap bitmap = new Bitmap(System.Math.Max(1, (int)(width * scale / 0.95)), System.Math.Max(1, (int)(height * scale / 0.95)));
+            double fill = System.Math.Min(maxSize.Width / width, maxSize.Height / height);
+            double scale = fill * 0.95;
+            Bitmap bitmap = new Bitmap(System.Math.Max(1, (int)(width * fill)), System.Math.Max(1, (int)(height * fill)));
             Matrix4D fit = Matrix4D.Translation(bitmap.Width / 2.0, bitmap.Height / 2.0, 0) * Matrix4D.Scaling(scale, -scale, scale)
                 * Matrix4D.Translation(-bounds.Center.X, -bounds.Center.Y, 0);
             using (Graphics g = Graphics.FromImage(bitmap))
