@@ -345,7 +345,7 @@ namespace Rotor
 
             return Rotorberakning;
         }
-        public Rotordata hamta_rotordata(string aggregat, string diametertyp, string typ, double h_vag)
+        public Rotordata hamta_rotordata(string aggregat, string diametertyp, string typ, string struktur, double h_vag)
         {
             // Names of 4 characters or fewer are taken as the size directly. Longer names must
             // have at least 14 characters for Substring(10, 4).
@@ -364,6 +364,7 @@ namespace Rotor
             }
             Hamta_rotordata.diametertyp = diametertyp;
             Hamta_rotordata.typ = typ;
+            Hamta_rotordata.struktur = struktur;
             Hamta_rotordata.h_vag = h_vag;
             Hamta_rotordata.Berakningsdata = hamta_rotorberakningsindata(Hamta_rotordata.struktur);
             return Hamta_rotordata;
