@@ -12,19 +12,19 @@ public class EcoHeaterTests
     {
         public int Code, Warnings, Errors, Iterations;
         public bool Converged = true;
-        public float TEvap, TCond, Cooling, ElPower, Heating, VWater, TWaterOut, DTWater;
+        public float TEvap, TCond, Cooling, ElPower, Heating, VWater, TWaterOut, DTWater, DischargeSH, TExhaust, XExhaust;
     }
 
     static Result Run(EcoHeater heater, string dataPath, bool variableWaterFlow, float volFlowWater, float volFlowAir,
-        int maxIterations = 20, int minIterations = 3)
+        int maxIterations = 20, int minIterations = 3, float tempAirIn = 22f, float rhAirIn = 40f)
     {
         Result r = new Result();
-        float a = 0, b = 0, c = 0, d = 0, e = 0, f = 0, g = 0, h = 0, dTCond = 0, sh = 0, tEx = 0, xEx = 0, hEx = 0;
+        float a = 0, b = 0, c = 0, d = 0, e = 0, f = 0, g = 0, h = 0, dTCond = 0, hEx = 0;
         float desired = 0, cop = 0, freq = 0, fMin = 0, fMax = 0, delta = 0, copH = 0, tIn = 0, dpW = 0, dpA = 0;
         int pipe = 0;
-        r.Code = heater.calc_ecoheater("", dataPath, "EH1", variableWaterFlow, volFlowWater, 10f, 5f, 0f, 22f, 40f, volFlowAir,
+        r.Code = heater.calc_ecoheater("", dataPath, "EH1", variableWaterFlow, volFlowWater, 10f, 5f, 0f, tempAirIn, rhAirIn, volFlowAir,
             maxIterations, minIterations, ref a, ref b, ref c, ref d, ref e, ref f, ref g, ref h, ref r.TEvap, ref r.TCond,
-            ref dTCond, ref sh, ref tEx, ref xEx, ref hEx, ref desired, ref r.Cooling, ref cop, ref r.ElPower, ref freq,
+            ref dTCond, ref r.DischargeSH, ref r.TExhaust, ref r.XExhaust, ref hEx, ref desired, ref r.Cooling, ref cop, ref r.ElPower, ref freq,
             ref fMin, ref fMax, ref r.Heating, ref delta, ref copH, ref r.VWater, ref tIn, ref r.TWaterOut, ref r.DTWater,
             ref dpW, ref dpA, ref pipe, ref r.Warnings, ref r.Errors, ref r.Iterations, ref r.Converged);
         return r;
@@ -56,6 +56,26 @@ public class EcoHeaterTests
         Assert.True(r.Cooling > 0);
         Assert.True(r.TCond > r.TWaterOut);
         Assert.True(r.TEvap < 22f);
+    }
+
+    [Fact]
+    public void CalcEcoheater_SaturatedInletAirGivesAFiniteExhaustState()
+    {
+        Result r = Run(new EcoHeater(), DataPath, false, 0f, 0.08f, rhAirIn: 100f);
+
+        Assert.Equal(0, r.Code);
+        Assert.True(r.Converged);
+        Assert.InRange(r.TExhaust, 0f, 22f);
+        Assert.InRange(r.XExhaust, 0f, 0.02f);
+    }
+
+    [Fact]
+    public void CalcEcoheater_SuctionGasBelowTheUpperBlocksSaturationIsReadAsVapour()
+    {
+        Result r = Run(new EcoHeater(), DataPath, false, 0f, 0.08f, tempAirIn: -3f);
+
+        Assert.True(r.TEvap < -5f);
+        Assert.InRange(r.DischargeSH, 20f, 50f);
     }
 
     [Fact]

@@ -54,6 +54,13 @@ namespace calcEcoHeater
 					tIter = (float)upStreamAir.T;
 					rhSaturated = 1f;
 					rhIter = (float)upStreamAir.RH;
+					// A saturated inlet sits on the dew point itself, so the second seed is taken
+					// 1 K warmer at the same x.
+					if (rhIter >= rhSaturated)
+					{
+						tIter += 1f;
+						rhIter = this.calcAirData.calcRelHumidity(tIter, (float)downStreamAir.x);
+					}
 					iteration = 1;
 					do
 					{

@@ -466,12 +466,13 @@ namespace calcEcoHeater
 
 			// Searching UP
 			itopP = topP;
-			// Finds, in the upper block, the first row whose temperature is above inTemp.
+			// Finds, in the upper block, the first row whose temperature is above inTemp and above
+			// the saturation temperature of the block's pressure, so liquid rows are passed over.
 			for (; itopP < 725; itopP++)
-				if (R134aTempPressEnthalpy[itopP][0] > inTemp)
+				if (R134aTempPressEnthalpy[itopP][0] > inTemp && calcTempToPressure_kPa(R134aTempPressEnthalpy[itopP][0], 134) > R134aTempPressEnthalpy[itopP][1])
 					break;
 
-			// First row above inTemp in the upper block.
+			// First vapour row above inTemp in the upper block.
 			int topTopP = itopP;
 			// The next row up in temperature, so the pair lies above inTemp. For example, inTemp
 			// 12 uses the 15 and 20 °C rows and extrapolates down from them, which keeps both

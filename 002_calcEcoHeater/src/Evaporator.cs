@@ -160,10 +160,8 @@ namespace calcEcoHeater
 
             int n_iterations_max = (int)unit.n_antal_iterationer_max;
 
-            // Always builds the input with condenser set to false, so the library mode is 4 even
-            // when condenserCalculation is true. Only the temperature seeds and the clamps below
-            // follow condenserCalculation.
-            dataForCoilCalc_unit = assembleCoilInData(coilCalc_inData, unit, false, inData.passWordREcalc);
+            // The library mode follows condenserCalculation: 3 for a condenser, 4 for an evaporator.
+            dataForCoilCalc_unit = assembleCoilInData(coilCalc_inData, unit, coilCalc_inData.condenserCalculation, inData.passWordREcalc);
             it = 1;
             if (!coilCalc_inData.condenserCalculation)
             {
@@ -541,9 +539,8 @@ namespace calcEcoHeater
 
             dataForCoilCalc.FluidData_input.fluidInletTemperature = 0;
             dataForCoilCalc.FluidData_input.fluidOutletTemperature = 0;
-            // The saturation temperature and superheat are chosen by condenserCalculation, while
-            // library mode is chosen by the condenser argument. The two can disagree, see the call
-            // in CoilIteration.
+            // The saturation temperature and superheat are chosen by condenserCalculation, and
+            // library mode by the condenser argument, which CoilIteration sets from it.
             if (coilCalc_inData.condenserCalculation)
             {
                 dataForCoilCalc.FluidData_input.tEvaporationOrCondensation = coilCalc_inData.T_condensation;
