@@ -13,7 +13,8 @@ public class VarmepumpsTests
         public double T_tilluft, RH_tilluft, P_forangare, P_kondensor, P_varme, P_kyla, COP_varme, P_elbatteri, f;
     }
 
-    static Result Run(string aggregat, double T_tilluft_onskad, bool MasterSelection = false, bool elvarme = false, string typ = "HY")
+    static Result Run(string aggregat, double T_tilluft_onskad, bool MasterSelection = false, bool elvarme = false, string typ = "HY",
+        string katalog = null)
     {
         Result r = new Result();
         double n1 = 0, n2 = 0, n3 = 0, n4 = 0, n5 = 0, a = 0, b = 0, c = 0, d = 0, e = 0, lat = 0, sens = 0, Tf = 0, Vk = 0;
@@ -22,7 +23,7 @@ public class VarmepumpsTests
         double o1 = 0, o2 = 0, o3 = 0, o4 = 0, o5 = 0;
         int imax = 0, imin = 0;
         string v1 = "", v2 = "";
-        r.Error = new VarmepumpsDLL.VarmepumpsDLL().varmepumpsDLL("", Katalog, aggregat, MasterSelection, false, true, elvarme,
+        r.Error = new VarmepumpsDLL.VarmepumpsDLL().varmepumpsDLL("", katalog ?? Katalog, aggregat, MasterSelection, false, true, elvarme,
             1.5, 0.2, 1.9, typ, "S211", 1.0, 1.0, false, true, true, 1.0, 1.0, -5, 0.8, T_tilluft_onskad, 22, 0.3, true,
             ref n1, ref n2, ref n3, ref n4, ref n5, ref imax, ref imin, ref a, ref b, ref c, ref d, ref e, ref r.P_forangare,
             ref lat, ref sens, ref Tf, ref Vk, ref r.P_kyla, ref r.P_varme, ref Pel, ref COPk, ref r.COP_varme, ref COPt, ref r.f,
@@ -43,6 +44,22 @@ public class VarmepumpsTests
         Assert.True(r.COP_varme > 1);
         Assert.True(r.P_kondensor > 0);
         Assert.True(r.P_forangare > 0);
+    }
+
+    [Fact]
+    public void VarmepumpsDLL_AMissingRefrigerantTableStopsTheCalculation()
+    {
+        string katalog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(katalog);
+        foreach (string source in Directory.GetFiles(Katalog))
+        {
+            if (Path.GetFileName(source) != "TR410_saturated.3po")
+            {
+                File.Copy(source, Path.Combine(katalog, Path.GetFileName(source)));
+            }
+        }
+
+        Assert.Throws<FileNotFoundException>(() => Run("VP-1K", 20, katalog: katalog));
     }
 
     [Fact]

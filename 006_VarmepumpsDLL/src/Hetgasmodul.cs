@@ -266,11 +266,11 @@ namespace VarmepumpsDLL
                 {
                     if (matris[i, 1] != 0)
                     {
-                        p.undre = matris[i, 1];
-                        // Above the last pressure in the table, p.undre is the last nonzero row
-                        // and p.ovre the block 25 rows earlier. This reverses their order, so the
-                        // outer interpolation extrapolates from the top two pressure levels.
-                        p.ovre = matris[i - index_for_P, 1];
+                        // Above the last pressure in the table, p.undre is the block 25 rows
+                        // before the last nonzero row and p.ovre the last block, so the outer
+                        // interpolation extrapolates from the top two pressure levels.
+                        p.undre = matris[i - index_for_P, 1];
+                        p.ovre = matris[i, 1];
                         break;
                     }
                 }

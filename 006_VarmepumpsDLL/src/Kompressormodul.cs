@@ -69,7 +69,7 @@ namespace VarmepumpsDLL
                     {
                         Kompressorindata.P_kyla_onskad_Krets_1 = Kompressorindata.Krets_1.P_kyla_max;
                         Kompressorberakning = kompressorberakning_varvtalsstyrd(Kompressorindata, Konstanter, false);
-                        if (Kompressorberakning.P_kyla_Krets_1 > Kompressorindata.P_kyla_onskad)
+                        if (Kompressorberakning.P_kyla > Kompressorindata.P_kyla_onskad)
                         {
                             n_onskat_antal_kretsar = 1;
                         }
@@ -141,13 +141,13 @@ namespace VarmepumpsDLL
                     {
                         Kompressorindata.P_kyla_onskad_Krets_1 = Kompressorindata.Krets_1.P_kyla_max;
                         Kompressorberakning = kompressorberakning_varvtalsstyrd(Kompressorindata, Konstanter, false);
-                        if (Kompressorberakning.P_kyla_Krets_1 > Kompressorindata.P_kyla_onskad)
+                        if (Kompressorberakning.P_kyla > Kompressorindata.P_kyla_onskad)
                         {
                             n_onskat_antal_kretsar = 1;
                         }
                         else
                         {
-                            if (Kompressorberakning.P_kyla_Krets_1 + Kompressorindata.Krets_2.P_kyla_max > Kompressorindata.P_kyla_onskad)
+                            if (Kompressorberakning.P_kyla + Kompressorindata.Krets_2.P_kyla_max > Kompressorindata.P_kyla_onskad)
                             {
                                 n_onskat_antal_kretsar = 2;
                             }

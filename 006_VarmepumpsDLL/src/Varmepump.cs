@@ -67,9 +67,9 @@ namespace VarmepumpsDLL
                 inParams.FluidTempsUsed = 0;
                 inParams.FluidViscosity = 0.0;
                 inParams.Refrigerant = @"R410A";
-                // These read the Data field, which is not assigned in this class.
-                inParams.EvaporatingTemp = Data.T_forangning_start;
-                inParams.CondTemp = Data.T_kondensering_start;
+                // These read the caller's input.
+                inParams.EvaporatingTemp = kylberakning_indata.T_forangning_start;
+                inParams.CondTemp = kylberakning_indata.T_kondensering_start;
                 inParams.Geometry = @"R5";
                 inParams.NumTubeRows = 5;
                 inParams.NumCircuits = 15;

@@ -189,9 +189,8 @@ namespace VarmepumpsDLL {
                 {
                     if (Data.n_kretsar == 1)
                     {
-                        // Substring(0, 9) throws if aggregat has fewer than 9 characters. Any name
-                        // not starting with "EcoCooler" uses the ThermoCooler constants.
-                        if (Data.aggregat.Substring(0, 9) == "EcoCooler")
+                        // Any name not starting with "EcoCooler" uses the ThermoCooler constants.
+                        if (Data.aggregat.StartsWith("EcoCooler"))
                         {
                             if (Full_textmatris[n, 0] == "n_forangarreduktion_kylmaskin_EcoCooler_enkrets")
                             {
@@ -224,7 +223,7 @@ namespace VarmepumpsDLL {
                     }
                     else
                     {
-                        if (Data.aggregat.Substring(0, 9) == "EcoCooler")
+                        if (Data.aggregat.StartsWith("EcoCooler"))
                         {
                             if (Full_textmatris[n, 0] == "n_forangarreduktion_kylmaskin_EcoCooler_flerkrets")
                             {
@@ -564,7 +563,7 @@ namespace VarmepumpsDLL {
         #region IO
         /// <summary>
         /// Splits a file into a rows-by-columns grid of strings. Cells that are not read stay null.
-        /// On a read failure isError is set and the grid comes back all null.
+        /// On a read failure isError is set and the exception goes on to the caller.
         /// </summary>
         public string[,] ReadCsvFile(string fileName, ref bool isError, Int32 rows, Int32 columns)
         {
@@ -586,6 +585,7 @@ namespace VarmepumpsDLL {
             catch (Exception)
             {
                 isError = true;
+                throw;
             }
 
             // Only CRLF line ends are recognised. A file with bare LF becomes one row.
