@@ -13,7 +13,8 @@ public class KylmaskinsTests
         public double T_tilluft, P_kyla, P_kondensor, P_latent, T_kondensor, V_avluft, COP_total;
     }
 
-    static Result Run(string aggregat, string kondensorplacering, bool MasterSelection = false, bool rotordrift = true, string typ = "HY")
+    static Result Run(string aggregat, string kondensorplacering, bool MasterSelection = false, bool rotordrift = true, string typ = "HY",
+        string katalog = null)
     {
         Result r = new Result();
         double n1 = 0, n2 = 0, n3 = 0, n4 = 0, n5 = 0, a = 0, b = 0, c = 0, d = 0, Tk = 0, dT = 0, RHk = 0, Pf = 0, sens = 0;
@@ -21,7 +22,7 @@ public class KylmaskinsTests
         double dp1 = 0, dp2 = 0, Vr = 0, Vl = 0, Tex = 0, o1 = 0, o2 = 0, o3 = 0, o4 = 0, o5 = 0;
         int imax = 0, imin = 0, kretsar = 0;
         string v1 = "", v2 = "";
-        r.Error = new KylmaskinsDLL.KylmaskinsDLL().kylmaskinsDLL("", Katalog, aggregat, kondensorplacering, MasterSelection, rotordrift,
+        r.Error = new KylmaskinsDLL.KylmaskinsDLL().kylmaskinsDLL("", katalog ?? Katalog, aggregat, kondensorplacering, MasterSelection, rotordrift,
             1.5, 0.2, 1.9, typ, "S211", 1.0, 1.0, false, true, true, 1.0, 1.0, 27, 0.5, 17, 24, 0.001, true,
             ref n1, ref n2, ref n3, ref n4, ref n5, ref imax, ref imin, ref a, ref b, ref r.V_avluft, ref c, ref d, ref Tk, ref dT,
             ref r.P_kondensor, ref r.T_kondensor, ref RHk, ref Pf, ref r.P_latent, ref sens, ref intern, ref Tf, ref Vk,
@@ -55,6 +56,26 @@ public class KylmaskinsTests
         Assert.Equal(24.0, acu.T_kondensor, 6);
         Assert.True(acr.T_kondensor > 25.0);
         Assert.True(acu.P_kyla > acr.P_kyla);
+    }
+
+    [Fact]
+    public void KylmaskinsDLL_AUnitNameShorterThanNineCharactersRunsAsItsFamily()
+    {
+        string katalog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        Directory.CreateDirectory(katalog);
+        foreach (string source in Directory.GetFiles(Katalog))
+        {
+            File.Copy(source, Path.Combine(katalog, Path.GetFileName(source)));
+        }
+        string komponenter = Path.Combine(katalog, "TComponentsTCHP.3po");
+        File.WriteAllText(komponenter, File.ReadAllText(komponenter).Replace("\r\nThermoCooler-2K;", "\r\nTC-2K;"));
+
+        Result shortName = Run("TC-2K", "ACR", katalog: katalog);
+        Result longName = Run("ThermoCooler-2K", "ACR");
+
+        Assert.Equal(0, shortName.Error);
+        Assert.Equal(longName.P_kyla, shortName.P_kyla, 9);
+        Assert.Equal(longName.P_kondensor, shortName.P_kondensor, 9);
     }
 
     [Fact]

@@ -35,7 +35,7 @@ namespace KylmaskinsDLL
                 acms.SetUseNativeCalls(false);
 
                 // The coil-selection inputs below are fixed values. Only the evaporating and
-                // condensing temperatures come from Data.
+                // condensing temperatures come from the caller's input.
                 acms.TInParams MyIn = new acms.TInParams(1);
                 acms.TOutParams MyOut = new acms.TOutParams();
 
@@ -76,8 +76,8 @@ namespace KylmaskinsDLL
                 MyIn.FluidTempsUsed = 0;
                 MyIn.FluidViscosity = 0;
                 MyIn.Refrigerant = "R410A";
-                MyIn.EvaporatingTemp = Data.T_forangning_start;
-                MyIn.CondTemp = Data.T_kondensering_start;
+                MyIn.EvaporatingTemp = kylberakning_indata.T_forangning_start;
+                MyIn.CondTemp = kylberakning_indata.T_kondensering_start;
                 MyIn.Geometry = "R5";
                 MyIn.NumTubeRows = 5;
                 MyIn.NumCircuits = 15;
@@ -500,9 +500,8 @@ namespace KylmaskinsDLL
                         {
                             // An aggregat name starting with "EcoCooler" uses the dedicated
                             // condenser routine. Other names run the evaporator routine in
-                            // condenser mode, with false as the last argument. A name shorter than
-                            // 9 characters throws here and lands in the catch.
-                            if (kylberakning_indata.aggregat.Substring(0, 9) == "EcoCooler")
+                            // condenser mode, with false as the last argument.
+                            if (kylberakning_indata.aggregat.StartsWith("EcoCooler"))
                             {
                                 kondensorresultat = batterimodul.batteriiteration_kondensor(kylberakning_resultat[i].Kondensordata, kylberakning_indata, 1);
                             }
@@ -513,7 +512,7 @@ namespace KylmaskinsDLL
                         }
                         else
                         {
-                            if (kylberakning_indata.aggregat.Substring(0, 9) == "EcoCooler")
+                            if (kylberakning_indata.aggregat.StartsWith("EcoCooler"))
                             {
                                 // The circuit count for the coil comes from the previous pass's
                                 // compressor result. The first pass always uses 1.
@@ -672,7 +671,7 @@ namespace KylmaskinsDLL
                     {
                         if (i == 0)
                         {
-                            if (kylberakning_indata.aggregat.Substring(0, 9) == "EcoCooler")
+                            if (kylberakning_indata.aggregat.StartsWith("EcoCooler"))
                             {
                                 kondensorresultat = batterimodul.batteriiteration_kondensor(kylberakning_resultat[i].Kondensordata, kylberakning_indata, 1);
                             }
@@ -683,7 +682,7 @@ namespace KylmaskinsDLL
                         }
                         else
                         {
-                            if (kylberakning_indata.aggregat.Substring(0, 9) == "EcoCooler")
+                            if (kylberakning_indata.aggregat.StartsWith("EcoCooler"))
                             {
                                 kondensorresultat = batterimodul.batteriiteration_kondensor(kylberakning_resultat[i].Kondensordata, kylberakning_indata, kylberakning_resultat[i - 1].Kompressordata.n_onskat_antal_kretsar);
                             }
