@@ -435,9 +435,11 @@ namespace CadLibCCW
             
             default:
                // Thrown before any file is created for this call.
+               res.Dispose();
                throw new ArgumentException("Unsupported file type (must be .bmp .png or .jpg)", nameof(outFileName));
          }
 
+         res.Dispose();
          return true;
       }
 
