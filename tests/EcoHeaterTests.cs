@@ -30,7 +30,7 @@ public class EcoHeaterTests
         return r;
     }
 
-    static string DataWithout(string file)
+    internal static string DataWithout(string file)
     {
         string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         Directory.CreateDirectory(dir);

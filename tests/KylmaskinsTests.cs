@@ -61,14 +61,9 @@ public class KylmaskinsTests
     [Fact]
     public void KylmaskinsDLL_AUnitNameShorterThanNineCharactersRunsAsItsFamily()
     {
-        string katalog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-        Directory.CreateDirectory(katalog);
-        foreach (string source in Directory.GetFiles(Katalog))
-        {
-            File.Copy(source, Path.Combine(katalog, Path.GetFileName(source)));
-        }
-        string komponenter = Path.Combine(katalog, "TComponentsTCHP.3po");
-        File.WriteAllText(komponenter, File.ReadAllText(komponenter).Replace("\r\nThermoCooler-2K;", "\r\nTC-2K;"));
+        string katalog = EcoHeaterTests.DataWithout("TComponentsTCHP.3po");
+        File.WriteAllText(Path.Combine(katalog, "TComponentsTCHP.3po"),
+            File.ReadAllText(Path.Combine(Katalog, "TComponentsTCHP.3po")).Replace("\r\nThermoCooler-2K;", "\r\nTC-2K;"));
 
         Result shortName = Run("TC-2K", "ACR", katalog: katalog);
         Result longName = Run("ThermoCooler-2K", "ACR");

@@ -49,15 +49,7 @@ public class VarmepumpsTests
     [Fact]
     public void VarmepumpsDLL_AMissingRefrigerantTableStopsTheCalculation()
     {
-        string katalog = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-        Directory.CreateDirectory(katalog);
-        foreach (string source in Directory.GetFiles(Katalog))
-        {
-            if (Path.GetFileName(source) != "TR410_saturated.3po")
-            {
-                File.Copy(source, Path.Combine(katalog, Path.GetFileName(source)));
-            }
-        }
+        string katalog = EcoHeaterTests.DataWithout("TR410_saturated.3po");
 
         Assert.Throws<FileNotFoundException>(() => Run("VP-1K", 20, katalog: katalog));
     }
