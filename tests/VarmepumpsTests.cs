@@ -129,7 +129,7 @@ public class VarmepumpsTests
 
         Enskild_iteration last = iterationer[i_loop - 1];
         Assert.Equal(com.Error, error);
-        Assert.Equal(com.Iterationer, i_loop + 1);
+        Assert.Equal(com.Iterationer, i_loop);
         Assert.Equal(com.T_tilluft, last.Tilluftsdata_erhallen.T, 9);
         Assert.Equal(com.P_varme, last.Kompressordata.P_varme, 9);
         Assert.Equal("1.0", last.version);

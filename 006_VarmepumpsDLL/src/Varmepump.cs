@@ -101,7 +101,8 @@ namespace VarmepumpsDLL
             {
                 if (kylberakning_indata.n_kretsar == 1)
                 {
-                    Varmepumpsdimensionering(kylberakning_indata, ref Kompressorberakningsindata, ref kylberakning_resultat, 1);
+                    Varmepumpsdimensionering(kylberakning_indata, ref Kompressorberakningsindata, ref kylberakning_Krets_1, 1);
+                    kylberakning_resultat = kylberakning_Krets_1;
                 }
                 else if (kylberakning_indata.n_kretsar == 2)
                 {
@@ -760,7 +761,7 @@ namespace VarmepumpsDLL
                 }
                 catch (Exception ex)
                 {
-                    i_tabell_start = i_tabell_start;
+                    throw;
                 }
                 kylberakning_resultat[i_tabell_start].Kondensordata.T_kondensering_Krets_1 = batteriiteration_kondensor.Krets_1.T_forangning_kondensering;
                 kylberakning_resultat[i_tabell_start].Kondensordata.T_kondensering_Krets_2 = batteriiteration_kondensor.Krets_2.T_forangning_kondensering;
@@ -840,7 +841,7 @@ namespace VarmepumpsDLL
                 }
                 catch (Exception ex)
                 {
-                    i_tabell_start = i_tabell_start;
+                    throw;
                 }
                 kylberakning_resultat[i_tabell_start].Forangardata.P_erhallen = batteriiteration_forangare.Totalt.P_batteri;
                 kylberakning_resultat[i_tabell_start].Forangardata.Batterisammanstallning = batteriiteration_forangare;
@@ -903,14 +904,14 @@ namespace VarmepumpsDLL
                 {
                     Kompressorberakningsindata.n_aktiva_kretsar = kylberakning_resultat[i_tabell_start - 1].Kompressordata.n_onskat_antal_kretsar;
                 }
-                // If the compressor calculation throws, this entry's compressor data stays at its
-                // default.
+                // If the compressor calculation throws, the calculation stops with that exception.
                 try
                 {
                     kylberakning_resultat[i_tabell_start].Kompressordata = Kompressormodul.kompressorberakning(Kompressorberakningsindata, kylberakning_indata);
                 }
                 catch (Exception ex)
                 {
+                    throw;
                 }
                 kylberakning_resultat[i_tabell_start].Kompressordata.P_el_inklusive_elbatteri = kylberakning_resultat[i_tabell_start].Kompressordata.P_el + kylberakning_resultat[i_tabell_start].P_elbatteri;
                 kylberakning_resultat[i_tabell_start].Kompressordata.COP_kyla_inklusive_elbatteri = kylberakning_resultat[i_tabell_start].Kompressordata.P_kyla / kylberakning_resultat[i_tabell_start].Kompressordata.P_el_inklusive_elbatteri;

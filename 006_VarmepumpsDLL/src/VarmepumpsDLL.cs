@@ -736,9 +736,9 @@ namespace VarmepumpsDLL
                 n_kompressoravbrott_Krets_1_erhallen = kylberakning_resultat[i_loop-1].n_kompressoravbrott_Krets_1;
                 n_hygrorotoravbrott_erhallen = kylberakning_resultat[i_loop-1].n_hygrorotoravbrott;
                 n_energiavbrott_erhallen = kylberakning_resultat[i_loop-1].n_energiavbrott;
-                // Reported as i_loop + 1, while the results are read at i_loop-1. For example,
-                // i_loop = 5 reports 6 iterations and reads results from index 4.
-                n_iterationer_erhallen = i_loop + 1;
+                // i_loop is the number of entries, one per iteration, so i_loop = 5 reports 5
+                // iterations and reads results from index 4.
+                n_iterationer_erhallen = i_loop;
 
                 version_varmepumpsDLL = Versionshantering.varmepumpsprogram;
                 // The rotor version comes from the final iteration's rotor result, so it is empty
