@@ -1012,9 +1012,8 @@ namespace calcEcoHeater
             for (iPos = 0; iPos < numberOfCharacter; iPos++)
             {
                 
-                // testString is never assigned, so this branch never runs and the header-pipe
-                // section is never reached.
-                if (testString == "R ")
+                // A field that starts with "R " opens the header-pipe section.
+                if (element == "R ")
                 {
                     printOutHeaderPipe = true;
                     element = "";
