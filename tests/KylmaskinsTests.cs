@@ -129,7 +129,7 @@ public class KylmaskinsTests
 
         Enskild_iteration last = iterationer[i_loop - 1];
         Assert.Equal(com.Error, error);
-        Assert.Equal(com.Iterationer, i_loop + 1);
+        Assert.Equal(com.Iterationer, i_loop);
         Assert.Equal(com.P_kyla, last.Kompressordata.P_kyla, 9);
         Assert.Equal(com.COP_total, last.COP_total, 9);
         Assert.Equal("1.0", last.version);

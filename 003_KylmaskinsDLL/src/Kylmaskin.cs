@@ -121,7 +121,8 @@ namespace KylmaskinsDLL
 
             if (kylberakning_indata.n_kretsar == 1)
             {
-                Kylmaskinsdimensionering(ref kylberakning_resultat, kylberakning_indata, ref Kompressorberakningsindata, 1);
+                Kylmaskinsdimensionering(ref kylberakning_resultat_1_krets, kylberakning_indata, ref Kompressorberakningsindata, 1);
+                kylberakning_resultat = kylberakning_resultat_1_krets;
             }
             else if (kylberakning_indata.n_kretsar == 2)
             {
@@ -491,9 +492,8 @@ namespace KylmaskinsDLL
                         kylberakning_resultat[i].Kondensordata.P_max_Krets_2 = kylberakning_resultat[i - 1].Kompressordata.Krets_2.P_kyla_max * (1 + 1 / kylberakning_resultat[i - 1].Kompressordata.Krets_2.COP_kyla_max);
                         kylberakning_resultat[i].Kondensordata.P_max_Krets_3 = kylberakning_resultat[i - 1].Kompressordata.Krets_3.P_kyla_max * (1 + 1 / kylberakning_resultat[i - 1].Kompressordata.Krets_3.COP_kyla_max);
                     }
-                    // Exceptions are swallowed. If a call fails, kondensorresultat is a field, so
-                    // it still holds the last successful result, which may come from an earlier
-                    // pass or an earlier circuit run.
+                    // A failed call stops the calculation, so kondensorresultat, a field, never
+                    // passes on a result from an earlier pass or an earlier circuit run.
                     try
                     {
                         if (i == 0)
@@ -525,7 +525,7 @@ namespace KylmaskinsDLL
                         }
 
                     }
-                    catch (Exception) { }
+                    catch (Exception) { throw; }
 
                     kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_1 = kondensorresultat.Krets_1.T_forangning_kondensering;
                     kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_2 = kondensorresultat.Krets_2.T_forangning_kondensering;
@@ -692,7 +692,7 @@ namespace KylmaskinsDLL
                             }
                         }
                     }
-                    catch (Exception) { }
+                    catch (Exception) { throw; }
 
                     kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_1 = kondensorresultat.Krets_1.T_forangning_kondensering;
                     kylberakning_resultat[i].Kondensordata.T_kondensering_Krets_2 = kondensorresultat.Krets_2.T_forangning_kondensering;
@@ -843,8 +843,8 @@ namespace KylmaskinsDLL
                     kylberakning_resultat[i].Forangardata.P_max_Krets_2 = kylberakning_resultat[i - 1].Kompressordata.Krets_2.P_kyla_max;
                     kylberakning_resultat[i].Forangardata.P_max_Krets_3 = kylberakning_resultat[i - 1].Kompressordata.Krets_3.P_kyla_max;
                 }
-                // A failed evaporator call is swallowed, and the field forangarresultat keeps its
-                // last successful result.
+                // A failed evaporator call stops the calculation, so the field forangarresultat
+                // never passes on an earlier result.
                 try
                 {
                     if (i == 0)
@@ -857,7 +857,7 @@ namespace KylmaskinsDLL
                     }
 
                 }
-                catch (Exception) { }
+                catch (Exception) { throw; }
 
                 //Kompressordata
                 //Förångarens effektleverans
@@ -900,13 +900,12 @@ namespace KylmaskinsDLL
                     Kompressorberakningsindata.n_aktiva_kretsar = kylberakning_resultat[i - 1].Kompressordata.n_onskat_antal_kretsar;
                 }
 
-                // If the compressor calculation throws, Kompressordata keeps whatever the new
-                // element already held, and the steps below use that.
+                // If the compressor calculation throws, the calculation stops with that exception.
                 try
                 {
                     kylberakning_resultat[i].Kompressordata = kompressormodul.kompressorberakning(Kompressorberakningsindata, kylberakning_indata);
                 }
-                catch (Exception) { }
+                catch (Exception) { throw; }
 
                 // This applies when condensing is within Delta_T_kondensering_max of the maximum,
                 // in this pass or the last one, and more than one circuit is active. Compressor

@@ -320,9 +320,9 @@ namespace KylmaskinsDLL
             n_kompressoravbrott_Krets_1_erhallen = sista.n_kompressoravbrott_Krets_1;
             n_hygrorotoravbrott_erhallen = sista.n_hygrorotoravbrott;
             n_energiavbrott_erhallen = sista.n_energiavbrott;
-            // This reports i_loop + 1, one more than the number of entries read back through
-            // i_loop - 1 above. Keep the two in step if the counting of i_loop changes.
-            n_iterationer_erhallen = i_loop + 1;
+            // i_loop is the number of entries, one per iteration, read back through i_loop - 1
+            // above. Keep the two in step if the counting of i_loop changes.
+            n_iterationer_erhallen = i_loop;
 
             version_kylmaskinsDLL = versionsinfo.kylmaskinsprogram;
             // The rotor version comes from the last iteration's rotor result, so it reflects the
