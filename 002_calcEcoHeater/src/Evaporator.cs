@@ -1002,7 +1002,6 @@ namespace calcEcoHeater
         {
             string value = null;
             string element = "";
-            string testString = "";
             int numberOfCharacter;
             int iPos = 0;
             int elementNumber = 0;
