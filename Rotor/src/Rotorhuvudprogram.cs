@@ -14,9 +14,7 @@ namespace Rotor
         /// </summary>
         Rotorberakning Berakna_rotor;
         Rotorberakningsresultat Rotorberakning;
-        double Interpolera;
         Rotordata Hamta_rotordata;
-        Rotorberakningsdata Hamta_rotorberakningsindata;
         double Delta_T, dT_dx;
         double m, x_franluft_nedstroms_rotor_mattad_luft;
         AirData airData = new AirData();
@@ -26,7 +24,7 @@ namespace Rotor
             Rotor_1.Berakningsdata = hamta_rotorberakningsindata(Rotor_1.struktur);
             Berakna_rotor.Rotor_1 = Rotor_1;
             // Interpolation between two structures only runs for wheels with steglos_vallhojd set
-            // that are not S210. Every other case uses a single calculation at line 97.
+            // that are not S210. Every other case uses the single calculation in the else branch.
             if (Berakna_rotor.Rotor_1.struktur != "S210" && Berakna_rotor.Rotor_1.steglos_vallhojd)
             {
                 Berakna_rotor.Rotor_2 = Berakna_rotor.Rotor_1;
@@ -50,9 +48,9 @@ namespace Rotor
                 // The pair gets its own parameter row. The interpolation below needs the two rows
                 // to have different h_vag values.
                 Berakna_rotor.Rotor_2.Berakningsdata = hamta_rotorberakningsindata(Berakna_rotor.Rotor_2.struktur);
-                // Both structures are calculated with the same air states. Line 165 can shift the
-                // exhaust temperature before the second call, so the second call then sees the
-                // nudged value.
+                // Both structures are calculated with the same air states. The air structures are
+                // passed by value, so the temperature nudge inside rotorberakning does not carry
+                // over to the second call.
                 Berakna_rotor.Rotorresultat_1 = this.rotorberakning(Berakna_rotor.Rotor_1, Tilluft_uppstroms_rotor_data, Tilluft_nedstroms_rotor_data, Franluft_uppstroms_rotor_data, anvands);
                 Berakna_rotor.Rotorresultat_2 = this.rotorberakning(Berakna_rotor.Rotor_2, Tilluft_uppstroms_rotor_data, Tilluft_nedstroms_rotor_data, Franluft_uppstroms_rotor_data, anvands);
 
@@ -144,14 +142,14 @@ namespace Rotor
         public Rotorberakningsresultat rotorberakning(Rotordata Rotor, Luft Tilluft_uppstroms_rotor_data, Luft Tilluft_nedstroms_rotor_data, Luft Franluft_uppstroms_rotor_data, bool anvands)
         {
             double C, r, Area_rotor, Area_veckning, Area_totala_ytan, Area_rotor_nav_m_blad;
-            double C_alpha_nyttoeffekt_tilluft, C_alpha_nyttoeffekt_franluft, C_alpha_nyttoeffekt, roterhastighet = 1.2, roterhastighet2 = 1.2000001;
+            double C_alpha_nyttoeffekt_tilluft, C_alpha_nyttoeffekt_franluft, C_alpha_nyttoeffekt, rho = 1.2, rho_franluft = 1.2000001;
             Rotorberakning.x_tilluft_uppstroms_rotor = this.airData.calcRhAndTempToAbsHumidity(Tilluft_uppstroms_rotor_data.T, Tilluft_uppstroms_rotor_data.RH);
             Rotorberakning.x_franluft_uppstroms_rotor = this.airData.calcRhAndTempToAbsHumidity(Franluft_uppstroms_rotor_data.T, Franluft_uppstroms_rotor_data.RH);
             Rotorberakning.h_tilluft_uppstroms_rotor = this.airData.calcTempAndHumidityToEnthalpy(Tilluft_uppstroms_rotor_data.T, Rotorberakning.x_tilluft_uppstroms_rotor);
             Rotorberakning.h_franluft_uppstroms_rotor = this.airData.calcTempAndHumidityToEnthalpy(Franluft_uppstroms_rotor_data.T, Rotorberakning.x_franluft_uppstroms_rotor);
             // The unscaled diameter is saved here because Rotor.d_rotor is overwritten twice
-            // below. Line 147 must start again from d_hjul so that the two correction factors are
-            // not multiplied together.
+            // below. The efficiency diameter starts again from d_hjul so that the two correction
+            // factors are not multiplied together.
             double d_hjul = Rotor.d_rotor;
             /* * * * * * * * * * * * B E R Ä K N I N G   A V   T R Y C K F A L L * * * * * * * * * * * * * */
             Rotor.d_rotor = Rotor.d_rotor * Rotor.C_tryckfall; // karakteristiska diameter för tryckfallsberäkningar
@@ -182,9 +180,9 @@ namespace Rotor
             // 1500·0.01 = 275.
             Rotorberakning.Delta_p_max = 290 - Rotor.d_rotor * 1000 * 0.01;
             // From here on, d_rotor is the efficiency-scaled diameter. It stays that way on
-            // return, and the leakage flow at line 198 scales with it.
+            // return, and the leakage flow below scales with it.
             Rotor.d_rotor = d_hjul * Rotor.C_verkningsgrad;
-            // These geometry lines repeat lines 129–134 with the efficiency diameter. The surface
+            // These geometry lines repeat the ones above with the efficiency diameter. The surface
             // area and velocities used for heat transfer depend on this recomputation.
             C = ((Rotor.d_rotor - Rotor.d_nav) * 1000 / (2 * (Rotor.Berakningsdata.h_vag + Rotor.Berakningsdata.t_folie)));        // Antal skikt exklusive navet
             r = ((Rotor.d_rotor - Rotor.d_nav) / 2 + Rotor.d_nav);                             // Medelradien
@@ -205,20 +203,20 @@ namespace Rotor
             // unchanged T and x, and all efficiencies are 0.
             if (anvands)
             {
-                // This changes the caller's exhaust inlet temperature by 0.01 K. Lines 171, 243,
-                // 244 and 114 then use the shifted value, so their denominators (Franluft T −
+                // This shifts this call's copy of the exhaust inlet temperature by 0.01 K. The
+                // efficiencies below then use the shifted value, so their denominators (Franluft T −
                 // Tilluft T) are never zero when the two inlet temperatures were equal.
                 if (Franluft_uppstroms_rotor_data.T == Tilluft_uppstroms_rotor_data.T) // Division med noll åtgärdas här
                 {   // Om temperaturerna är lika sätts temp 
                     // på frånluften uppströms rotorn till 0.01 grader högre.
                     Franluft_uppstroms_rotor_data.T = Franluft_uppstroms_rotor_data.T + 0.01;
                 }
-                // The flow ratio is V_tilluft·1.2 / (V_franluft·1.2000001). Because the two speed
-                // factors differ, the ratio is never exactly 1, even when both flows are equal, so
+                // The flow ratio is V_tilluft·1.2 / (V_franluft·1.2000001). Because the two densities
+                // differ, the ratio is never exactly 1, even when both flows are equal, so
                 // (1 − ratio) in the exponent and the denominator stay nonzero. With equal flows
-                // the ratio is about 0.99999992 instead of 1. Keep roterhastighet2 distinct from
-                // roterhastighet, or this expression becomes 0/0.
-                Rotorberakning.T_tilluft_nedstroms_rotor = (Tilluft_uppstroms_rotor_data.T - Franluft_uppstroms_rotor_data.T - Tilluft_uppstroms_rotor_data.T * (Tilluft_nedstroms_rotor_data.V_rho_12 * roterhastighet / (Franluft_uppstroms_rotor_data.V_rho_12 * roterhastighet2)) + Franluft_uppstroms_rotor_data.T * Math.Exp((C_alpha_nyttoeffekt * Area_totala_ytan * (1- (Tilluft_nedstroms_rotor_data.V_rho_12 * roterhastighet / (Franluft_uppstroms_rotor_data.V_rho_12 * roterhastighet2)))) / (1000 * Tilluft_nedstroms_rotor_data.V_rho_12 * roterhastighet)) )/(Math.Exp((C_alpha_nyttoeffekt * Area_totala_ytan * (1 - (Tilluft_nedstroms_rotor_data.V_rho_12 * roterhastighet / (Franluft_uppstroms_rotor_data.V_rho_12 * roterhastighet2)))) / (1000 * Tilluft_nedstroms_rotor_data.V_rho_12 * roterhastighet)) - Tilluft_nedstroms_rotor_data.V_rho_12 * roterhastighet / (Franluft_uppstroms_rotor_data.V_rho_12 * roterhastighet2));
+                // the ratio is about 0.99999992 instead of 1. Keep rho_franluft distinct from
+                // rho, or this expression becomes 0/0.
+                Rotorberakning.T_tilluft_nedstroms_rotor = (Tilluft_uppstroms_rotor_data.T - Franluft_uppstroms_rotor_data.T - Tilluft_uppstroms_rotor_data.T * (Tilluft_nedstroms_rotor_data.V_rho_12 * rho / (Franluft_uppstroms_rotor_data.V_rho_12 * rho_franluft)) + Franluft_uppstroms_rotor_data.T * Math.Exp((C_alpha_nyttoeffekt * Area_totala_ytan * (1- (Tilluft_nedstroms_rotor_data.V_rho_12 * rho / (Franluft_uppstroms_rotor_data.V_rho_12 * rho_franluft)))) / (1000 * Tilluft_nedstroms_rotor_data.V_rho_12 * rho)) )/(Math.Exp((C_alpha_nyttoeffekt * Area_totala_ytan * (1 - (Tilluft_nedstroms_rotor_data.V_rho_12 * rho / (Franluft_uppstroms_rotor_data.V_rho_12 * rho_franluft)))) / (1000 * Tilluft_nedstroms_rotor_data.V_rho_12 * rho)) - Tilluft_nedstroms_rotor_data.V_rho_12 * rho / (Franluft_uppstroms_rotor_data.V_rho_12 * rho_franluft));
                 Rotorberakning.eta_temperatur_tilluft = (Rotorberakning.T_tilluft_nedstroms_rotor - Tilluft_uppstroms_rotor_data.T) / (Franluft_uppstroms_rotor_data.T - Tilluft_uppstroms_rotor_data.T);
                 if (Rotor.typ == "HY" || Rotor.typ == "HP")
                 {
@@ -239,7 +237,7 @@ namespace Rotor
                 Rotorberakning.h_tilluft_nedstroms_rotor = this.airData.calcTempAndHumidityToEnthalpy(Rotorberakning.T_tilluft_nedstroms_rotor, Rotorberakning.x_tilluft_nedstroms_rotor);
                 // The enthalpy efficiency divides by the inlet enthalpy difference. Equal supply
                 // and exhaust inlet enthalpies give a zero denominator, even after the temperature
-                // nudge at line 165.
+                // nudge above.
                 Rotorberakning.eta_entalpi = (Rotorberakning.h_tilluft_nedstroms_rotor - Rotorberakning.h_tilluft_uppstroms_rotor) / (Rotorberakning.h_franluft_uppstroms_rotor - Rotorberakning.h_tilluft_uppstroms_rotor);
             }
             else
@@ -275,24 +273,24 @@ namespace Rotor
             // The mass flow uses a fixed density of 1.2 applied to V_rho_12.
             Rotorberakning.m_tilluft_nedstroms_rotor = 1.2f * Tilluft_nedstroms_rotor_data.V_rho_12;
             Rotorberakning.m_tilluft_nedstroms_rotor_torr = Rotorberakning.m_tilluft_nedstroms_rotor / (1 + Rotorberakning.x_tilluft_nedstroms_rotor); 
-            Rotorberakning.m_franluft_uppstroms_rotor = 1.2 * Franluft_uppstroms_rotor_data.V_rho_12;
+            Rotorberakning.m_franluft_uppstroms_rotor = rho * Franluft_uppstroms_rotor_data.V_rho_12;
             Rotorberakning.m_franluft_uppstroms_rotor_torr = Rotorberakning.m_franluft_uppstroms_rotor / (1 + Rotorberakning.x_franluft_uppstroms_rotor);
             // This is positive when the supply air loses moisture on the wheel. That water is
-            // added to the exhaust side at lines 229 and 252.
+            // added to the exhaust side in the moisture and mass balances below.
             Rotorberakning.m_vatten_hygro = Rotorberakning.m_tilluft_nedstroms_rotor_torr * (Rotorberakning.x_tilluft_uppstroms_rotor - Rotorberakning.x_tilluft_nedstroms_rotor);
             // Leakage and purge air leave the supply side at supply inlet moisture, so their dry
-            // mass divides by 1 + x_tilluft_uppstroms at lines 218 and 220.
-            Rotorberakning.m_lackage = roterhastighet * Rotorberakning.V_lackage_rho_12;
+            // mass divides by 1 + x_tilluft_uppstroms.
+            Rotorberakning.m_lackage = rho * Rotorberakning.V_lackage_rho_12;
             Rotorberakning.m_lackage_torr = Rotorberakning.m_lackage / (1 + Rotorberakning.x_tilluft_uppstroms_rotor);
-            Rotorberakning.m_renblasning = roterhastighet * Rotorberakning.V_renblasning_rho_12;
+            Rotorberakning.m_renblasning = rho * Rotorberakning.V_renblasning_rho_12;
             Rotorberakning.m_renblasning_torr = Rotorberakning.m_renblasning / (1 + Rotorberakning.x_tilluft_uppstroms_rotor);
             // The supply inlet dry flow is the delivered dry flow plus leakage and purge. This
-            // order makes m_tilluft_torr at line 253 always 0.
+            // order makes m_tilluft_torr below always 0.
             Rotorberakning.m_tilluft_uppstroms_rotor_torr = Rotorberakning.m_tilluft_nedstroms_rotor_torr + Rotorberakning.m_lackage_torr + Rotorberakning.m_renblasning_torr;
             Rotorberakning.m_tilluft_uppstroms_rotor = Rotorberakning.m_tilluft_uppstroms_rotor_torr * (1 + Rotorberakning.x_tilluft_uppstroms_rotor);
             Rotorberakning.m_tilluft_nedstroms_rotor = Rotorberakning.m_tilluft_nedstroms_rotor_torr * (1 + Rotorberakning.x_tilluft_nedstroms_rotor);
             // The exhaust outlet dry flow is the exhaust inlet plus leakage and purge, so
-            // m_franluft_torr at line 254 is always 0.
+            // m_franluft_torr below is always 0.
             Rotorberakning.m_franluft_nedstroms_rotor_torr = Rotorberakning.m_franluft_uppstroms_rotor_torr + Rotorberakning.m_lackage_torr + Rotorberakning.m_renblasning_torr;
             /* * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * * */
             /* * * * * * * * * * * * Franluftsberäkningarna med lackage och renblasning * * * * * * * * * * * * * */
@@ -321,7 +319,7 @@ namespace Rotor
             Rotorberakning.T_franluft_nedstroms_rotor_utan_lackageflode_och_renblasningsflode = this.airData.calcEnthalpyAndHumidityToTemp(Rotorberakning.h_franluft_nedstroms_rotor_utan_lackageflode_och_renblasningsflode, Rotorberakning.x_franluft_nedstroms_rotor_utan_lackageflode_och_renblasningsflode);
             if (anvands)
             {
-                // The denominator is nonzero because of the adjustment at line 165.
+                // The denominator is nonzero because of the temperature nudge above.
                 Rotorberakning.eta_temperatur_franluft = (Franluft_uppstroms_rotor_data.T - Rotorberakning.T_franluft_nedstroms_rotor) / (Franluft_uppstroms_rotor_data.T - Tilluft_uppstroms_rotor_data.T);
                 Rotorberakning.eta_temperatur_franluft = (Franluft_uppstroms_rotor_data.T - Rotorberakning.T_franluft_nedstroms_rotor_utan_lackageflode_och_renblasningsflode) / (Franluft_uppstroms_rotor_data.T - Tilluft_uppstroms_rotor_data.T);
             }
@@ -378,8 +376,7 @@ namespace Rotor
             // fails, the cell array is not filled before the lookup.
             Rotor_csv.ReadCsvFile(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "TRotorparameters.3po"), ref checkReadCsvFile);
             if (checkReadCsvFile) { Rotor_csv.putCellsInStringArray(); }
-            Hamta_rotorberakningsindata = Rotor_csv.rotorberakningsdata(Rotor_csv, struktur);
-            return Hamta_rotorberakningsindata;
+            return Rotor_csv.rotorberakningsdata(Rotor_csv, struktur);
         }
         /// <summary>
         /// Linear interpolation through (x_1, y_1) and (x_2, y_2). For example, x = 1.5, x_1 = 1,
@@ -388,8 +385,7 @@ namespace Rotor
         /// </summary>
         public double interpolera(double x, double x_1, double x_2, double y_1, double y_2)
         {
-            Interpolera = y_1 + ((y_1 - y_2) / (x_1 - x_2)) * (x - x_1);
-            return Interpolera;
+            return y_1 + ((y_1 - y_2) / (x_1 - x_2)) * (x - x_1);
         }
     }
 }
