@@ -35,6 +35,6 @@ public class AirData
 
     public double calcTempFromSaturatedAir(double x)
     {
-        return calcAirData.calcTempFromSatuatedAir((float)x);
+        return calcAirData.calcTempFromSaturatedAir((float)x);
     }
 }

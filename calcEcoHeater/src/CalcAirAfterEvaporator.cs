@@ -50,7 +50,7 @@ namespace calcEcoHeater
 				{
 					// The secant search is seeded with two points: the dew point (RH 1) and the
 					// inlet state (its own RH).
-					tDewPoint = this.calcAirData.calcTempFromSatuatedAir((float)upStreamAir.x);
+					tDewPoint = this.calcAirData.calcTempFromSaturatedAir((float)upStreamAir.x);
 					tIter = (float)upStreamAir.T;
 					rhSaturated = 1f;
 					rhIter = (float)upStreamAir.RH;

@@ -89,7 +89,7 @@ namespace calcEcoHeater
 		/// Inverse of the saturation row (row 10): returns the temperature at which saturated air
 		/// holds inX, i.e. the dew point.
 		/// </summary>
-		public float calcTempFromSatuatedAir(float inX)
+		public float calcTempFromSaturatedAir(float inX)
 		{
 			int tempIdx = 0;
 			int tempIdxLimit = 81;
@@ -229,7 +229,7 @@ namespace calcEcoHeater
 		/// <summary>
 		/// Quadratic fit of saturation humidity against temperature in °C.
 		/// </summary>
-		public float humiditySatuatedAir_(float inTemperature)
+		public float humiditySaturatedAir(float inTemperature)
 		{
 			double result = 0.0;
 			double temp = (double)inTemperature;

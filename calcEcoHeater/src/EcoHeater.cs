@@ -161,7 +161,7 @@ namespace calcEcoHeater
                 }
                 else
                 {
-                    returnVal = terationAfterFirst(inData, unit, i);
+                    returnVal = iterationAfterFirst(inData, unit, i);
                 }
 
                 // Air
@@ -263,11 +263,11 @@ namespace calcEcoHeater
             return returnVal;
         }
         #endregion
-        #region terationAfterFirst
+        #region iterationAfterFirst
         /// <summary>
         ///  duty calculation
         /// </summary>
-        private int terationAfterFirst(InData inData, UnitProperties unit, int i)
+        private int iterationAfterFirst(InData inData, UnitProperties unit, int i)
         {
             int returnVal = 0;
             // The divisor for the capacity step below. It is 10 on the second pass and 2 on the
@@ -479,7 +479,7 @@ namespace calcEcoHeater
             }
 
             //dPWater
-            CalcAirData str = new CalcAirData();
+            CalcAirData airData = new CalcAirData();
             double lPerSecCond = outData[i].volFlowWater_lPerSec; ;
             // A quadratic fit of pressure drop over water flow in l/s.
             outData[i].dPWater = (float)Math.Pow(lPerSecCond, 2) * unit.C2waterPressDrop + (float)lPerSecCond * unit.C1waterPressDrop + unit.C0waterPressDrop;
@@ -508,9 +508,9 @@ namespace calcEcoHeater
             }
 
             // Air in is temp, RH (from VBA-website)
-            outData[i].humidityAirIn = (str.calcRhAndTempToAbsHumidity(inData.tempAirIn, inData.RhAirInPcnt));
-            outData[i].densityAirIn_kgPerm3 = (str.calcTempAndHumidityToDensity(inData.tempAirIn, outData[i].humidityAirIn));
-            outData[i].enthalpyAirIn = (str.calcTempAndHumidityToEnthalpy(inData.tempAirIn, outData[i].humidityAirIn));
+            outData[i].humidityAirIn = (airData.calcRhAndTempToAbsHumidity(inData.tempAirIn, inData.RhAirInPcnt));
+            outData[i].densityAirIn_kgPerm3 = (airData.calcTempAndHumidityToDensity(inData.tempAirIn, outData[i].humidityAirIn));
+            outData[i].enthalpyAirIn = (airData.calcTempAndHumidityToEnthalpy(inData.tempAirIn, outData[i].humidityAirIn));
             outData[i].massFlowUpstreamEvaporator = (outData[i].densityAirIn_kgPerm3 * inData.volFlowAir_m3PerSec);
             // Converts moist air mass flow to dry air mass flow. For example, 1.2 kg/s at 0.008
             // kg/kg gives about 1.19 kg/s.
@@ -521,7 +521,7 @@ namespace calcEcoHeater
             outData[i].tempExhaust = unit.tempExhaustAirMin;
 
             // Initial RH for the Exhaust air, 
-            float absoluteHumidityTrySaturateRh = str.calcRhAndTempToAbsHumidity(outData[i].tempExhaust, 1.0f);
+            float absoluteHumidityTrySaturateRh = airData.calcRhAndTempToAbsHumidity(outData[i].tempExhaust, 1.0f);
             // If the inlet air holds no more water than saturated air at the exhaust temperature,
             // no condensation is assumed. Otherwise the exhaust humidity starts from saturation
             // scaled by n_evaporation.
@@ -535,7 +535,7 @@ namespace calcEcoHeater
             }
 
             // Calculate exhaust air enthalpy from exhaust air temperature and absolute humidity
-            outData[i].enthalpyExhaustAir = (str.calcTempAndHumidityToEnthalpy(outData[i].tempExhaust, outData[i].humidityExhaustAir));
+            outData[i].enthalpyExhaustAir = (airData.calcTempAndHumidityToEnthalpy(outData[i].tempExhaust, outData[i].humidityExhaustAir));
 
             // disired Heating/cooling Capacity
             outData[i].desiredCoolingCapacity_kW = outData[i].massFlow_mDry * (outData[i].enthalpyAirIn - outData[i].enthalpyExhaustAir);

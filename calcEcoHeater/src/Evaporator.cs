@@ -1005,7 +1005,7 @@ namespace calcEcoHeater
             int numberOfCharacter;
             int iPos = 0;
             int elementNumber = 0;
-            bool printOutHeaderPipe = false;
+            bool readingHeaderPipe = false;
 
             numberOfCharacter = coilCodeString.Count();
             for (iPos = 0; iPos < numberOfCharacter; iPos++)
@@ -1014,10 +1014,10 @@ namespace calcEcoHeater
                 // A field that starts with "R " opens the header-pipe section.
                 if (element == "R ")
                 {
-                    printOutHeaderPipe = true;
+                    readingHeaderPipe = true;
                     element = "";
                 }
-                if (printOutHeaderPipe)
+                if (readingHeaderPipe)
                 {
                     if ((coilCodeString.ElementAt(iPos) == '/') || (coilCodeString.ElementAt(iPos) == ' '))
                     {
