@@ -19,22 +19,22 @@ namespace calcEcoHeater
             int status = 0;
             float Pkyla_kW;
             float comprFrequency;
-            float COPheatTot;
-            float temp;
-            float Pciclrc_kW;
+            float copCooling;
+            float PcondLoRps_kW;
+            float Pcond_kW;
             float dT_condenseringGlykol;
-            float TCondCalc;
+            float dTWaterCalc;
             float PcaphiRps_kW;
             float PcaploRps_kW;
-            float temp2;
-            float temp3;
+            float dTWaterAllowed;
+            float PcondLimited_kW;
             float copCoolingHigh;
             float copCoolingLow;
-            float temp4;
-            float flowWaterMinCalc_kgPerSec;
-            float dT_condenseringGlykolVariableT_K;
-            float Pciclrc_kWVariableT_kW;
-            float TCondCalcVariableT;
+            float copEstimate;
+            float TCondGlykolCalc;
+            float PkylaEstimate_kW;
+            float comprFrequencyLimited;
+            float PkylaLimited_kW;
 
             // The four table lookups all use the same condensing and evaporating temperatures, so
             // the high-speed and low-speed capacity and COP describe one operating point.
@@ -55,25 +55,25 @@ namespace calcEcoHeater
                     (PcaphiRps_kW - PcaploRps_kW) * (Pkyla_kW - PcaphiRps_kW);
                 // COP is interpolated linearly on frequency between the low-speed and high-speed
                 // COP. At comprFrequency equal to the minimum frequency it gives copCoolingLow.
-                COPheatTot = copCoolingLow + (copCoolingLow - copCoolingHigh) /
+                copCooling = copCoolingLow + (copCoolingLow - copCoolingHigh) /
                     (unit.comprMinFrequency - unit.comprMaxFrequency) * (comprFrequency - unit.comprMinFrequency);
             }
             else
             {
                 Pkyla_kW = PcaphiRps_kW;
                 comprFrequency = unit.comprMaxFrequency;
-                COPheatTot = copCoolingHigh;
+                copCooling = copCoolingHigh;
             }
             utDataPKylEffektTotal_kW = Pkyla_kW;
-            utDataCopKylaTotal = COPheatTot;
+            utDataCopKylaTotal = copCooling;
             utDataFrekvensTotalHz = comprFrequency;
             // Condenser heat is cooling plus compressor work, and work is cooling divided by COP.
             // For example, 8 kW at COP 4 gives 8 + 2 = 10 kW.
-            Pciclrc_kW = Pkyla_kW + Pkyla_kW / COPheatTot;
+            Pcond_kW = Pkyla_kW + Pkyla_kW / copCooling;
             // This is the water temperature rise, not a temperature: heat / (density * flow in
             // m3/s * Cp). For example, 10 kW / (1000 * 0.0005 * 4.18) is about 4.8 K, with Cp
             // taken in kJ/(kg·K).
-            TCondCalc = Pciclrc_kW / (unit.densityWater * (inData.volFlowWater_lPerSec / 1000f) * unit.CpWater);
+            dTWaterCalc = Pcond_kW / (unit.densityWater * (inData.volFlowWater_lPerSec / 1000f) * unit.CpWater);
             // The capacity reduction below only applies with variable water flow. With fixed flow
             // the unlimited results stand.
             if (inData.variableWaterFlow == true)
@@ -82,54 +82,54 @@ namespace calcEcoHeater
                 // or when the inlet water plus the calculated rise plus the condenser approach
                 // would pass the unit's maximum condensation temperature.
                 if (inDataTcond >= inDataTcondMax ||
-                    TCondCalc > unit.TCondensationMaxC - inData.tempWaterInC - inDatadT_KondGlykolvatten)
+                    dTWaterCalc > unit.TCondensationMaxC - inData.tempWaterInC - inDatadT_KondGlykolvatten)
                 {
-                    Pciclrc_kW = Pkyla_kW + Pkyla_kW / COPheatTot;
-                    temp = PcaploRps_kW + PcaploRps_kW / copCoolingLow;
+                    Pcond_kW = Pkyla_kW + Pkyla_kW / copCooling;
+                    PcondLoRps_kW = PcaploRps_kW + PcaploRps_kW / copCoolingLow;
                     // This is the same heat-over-mass-flow rise as above, but it uses the
                     // glycol-water flow passed in as an argument, with density divided by 1000 to
                     // suit litres per second.
-                    dT_condenseringGlykol = Pciclrc_kW /
+                    dT_condenseringGlykol = Pcond_kW /
                         ((unit.densityWater / 1000f) * inDataVolymFlode_literPerSek * unit.CpWater);
-                    flowWaterMinCalc_kgPerSec = inDataTempGlykolvatten_in_C + dT_condenseringGlykol + inDatadT_KondGlykolvatten;
-                    temp2 = inDataTcondMax - inDatadT_KondGlykolvatten - inDataTempGlykolvatten_in_C;
+                    TCondGlykolCalc = inDataTempGlykolvatten_in_C + dT_condenseringGlykol + inDatadT_KondGlykolvatten;
+                    dTWaterAllowed = inDataTcondMax - inDatadT_KondGlykolvatten - inDataTempGlykolvatten_in_C;
                     // The allowed temperature rise is capped at the headroom left under
                     // inDataTcondMax after the inlet temperature and the condenser approach.
                     if (dT_condenseringGlykol < inDataTcondMax - inDatadT_KondGlykolvatten - inDataTempGlykolvatten_in_C)
                     {
-                        TCondCalc = dT_condenseringGlykol;
+                        dTWaterCalc = dT_condenseringGlykol;
                     }
                     else
                     {
-                        TCondCalc = temp2;
+                        dTWaterCalc = dTWaterAllowed;
                     }
                     // Heat the water can take at the capped rise. This is condenser heat, from
                     // which cooling is recovered below.
-                    temp3 = (unit.densityWater / 1000f) * inDataVolymFlode_literPerSek *
-                            unit.CpWater * TCondCalc;
+                    PcondLimited_kW = (unit.densityWater / 1000f) * inDataVolymFlode_literPerSek *
+                            unit.CpWater * dTWaterCalc;
                     // The average of the current COP and the low-speed COP estimates the
                     // reduced-speed COP before the frequency is known.
-                    temp4 = (COPheatTot + copCoolingLow) / 2f;
+                    copEstimate = (copCooling + copCoolingLow) / 2f;
                     // Cooling = heat * COP / (COP + 1), which inverts heat = cooling * (1 +
                     // 1/COP). For example, 10 kW at COP 4 gives 8 kW.
-                    dT_condenseringGlykolVariableT_K = temp3 * (temp4 / (temp4 + 1));
+                    PkylaEstimate_kW = PcondLimited_kW * (copEstimate / (copEstimate + 1));
                     // Frequency for the limited cooling, found on the same capacity-to-frequency
                     // line used above, anchored at the low-speed point.
-                    Pciclrc_kWVariableT_kW = unit.comprMinFrequency +
+                    comprFrequencyLimited = unit.comprMinFrequency +
                         (unit.comprMinFrequency - unit.comprMaxFrequency) / (PcaploRps_kW - PcaphiRps_kW) *
-                        (dT_condenseringGlykolVariableT_K - PcaploRps_kW);
+                        (PkylaEstimate_kW - PcaploRps_kW);
                     // The COP is re-interpolated between copCoolingLow at minimum frequency and
                     // the earlier COP at the earlier frequency. This divides by zero if
                     // comprFrequency equals the minimum frequency.
-                    COPheatTot = copCoolingLow + (copCoolingLow - COPheatTot) /
+                    copCooling = copCoolingLow + (copCoolingLow - copCooling) /
                         (unit.comprMinFrequency - comprFrequency) *
-                        (Pciclrc_kWVariableT_kW - unit.comprMinFrequency);
+                        (comprFrequencyLimited - unit.comprMinFrequency);
                     // The final cooling output is recomputed from the capped heat using the
                     // updated COP.
-                    TCondCalcVariableT = temp3 * (COPheatTot / (COPheatTot + 1));
-                    utDataPKylEffektTotal_kW = TCondCalcVariableT;
-                    utDataCopKylaTotal = COPheatTot;
-                    utDataFrekvensTotalHz = Pciclrc_kWVariableT_kW;
+                    PkylaLimited_kW = PcondLimited_kW * (copCooling / (copCooling + 1));
+                    utDataPKylEffektTotal_kW = PkylaLimited_kW;
+                    utDataCopKylaTotal = copCooling;
+                    utDataFrekvensTotalHz = comprFrequencyLimited;
                 }
             }
             return status;
