@@ -88,7 +88,7 @@ namespace calcEcoHeater
 						// point.
 						downStreamAir.T += (downStreamAir.T - tIter) / (hIter - hAtTargetRh) * (downStreamAir.h - hIter);
 						downStreamAir.x_saturated_luft = this.calcAirData.calcRhAndTempToAbsHumidity((float)downStreamAir.T, 1f);
-						downStreamAir.x = downStreamAir.x_saturated_luft * (float)n_evaporation;
+						downStreamAir.x = downStreamAir.x_saturated_luft * n_evaporation;
 						hIter = this.calcAirData.calcTempAndHumidityToEnthalpy((float)downStreamAir.T, (float)downStreamAir.x);
 						iteration++;
 					}

@@ -74,10 +74,10 @@ namespace calcEcoHeater
 			float absRhHighTHigh = this.RhAndTempToAbsHumidity[rhIdxHigh, tempIdxHigh];
 			// The bracket values are rebuilt from the clamped indices, so extrapolation uses the
 			// actual grid points.
-			float tLow = (float)tempIdxLow - 20f;
-			float tHigh = (float)tempIdxHigh - 20f;
-			float rhLow = (float)rhIdxLow * 10f;
-			float rhHigh = (float)rhIdxHigh * 10f;
+			float tLow = tempIdxLow - 20f;
+			float tHigh = tempIdxHigh - 20f;
+			float rhLow = rhIdxLow * 10f;
+			float rhHigh = rhIdxHigh * 10f;
 			float absAtRhLow = calculations.intExtPol2points(inTemperature, tLow, absRhLowTLow, tHigh, absRhLowTHigh);
 			float absAtRhHigh = calculations.intExtPol2points(inTemperature, tLow, absRhHighTLow, tHigh, absRhHighTHigh);
 			// Bilinear lookup. The code first interpolates along temperature in both RH rows, then
@@ -122,8 +122,8 @@ namespace calcEcoHeater
 			{
 				tempIdx = 79;
 			}
-			float tLow = (float)(tempIdx - 20);
-			float tHigh = (float)(tempIdx - 20 + 1);
+			float tLow = tempIdx - 20;
+			float tHigh = tempIdx - 20 + 1;
 			float absLow = this.RhAndTempToAbsHumidity[rhRow, tempIdx];
 			float absHigh = this.RhAndTempToAbsHumidity[rhRow, tempIdx + 1];
 			return calculations.intExtPol2points(inX, absLow, tLow, absHigh, tHigh);
@@ -178,8 +178,8 @@ namespace calcEcoHeater
 			{
 				tempIdxHigh = 1;
 			}
-			float tLow = (float)(tempIdxLow - 20);
-			float tHigh = (float)(tempIdxHigh - 20);
+			float tLow = tempIdxLow - 20;
+			float tHigh = tempIdxHigh - 20;
 			rowCount = 10;
 			// The bracket rows are searched separately for each of the two columns. Only the first
 			// column's result is saved. The second column's result is left in rhIdx and used for
@@ -210,10 +210,10 @@ namespace calcEcoHeater
 					rhIdxLow = rhIdx;
 				}
 			}
-			float rhLowAtTLow = (float)rhIdxLow * 10f;
-			float rhHighAtTLow = (float)(rhIdxLow + 1) * 10f;
-			float rhLowAtTHigh = (float)rhIdx * 10f;
-			float rhHighAtTHigh = (float)(rhIdx + 1) * 10f;
+			float rhLowAtTLow = rhIdxLow * 10f;
+			float rhHighAtTLow = (rhIdxLow + 1) * 10f;
+			float rhLowAtTHigh = rhIdx * 10f;
+			float rhHighAtTHigh = (rhIdx + 1) * 10f;
 			float absRhLowTLow = this.RhAndTempToAbsHumidity[rhIdxLow, tempIdxLow];
 			float absRhHighTLow = this.RhAndTempToAbsHumidity[rhIdxLow + 1, tempIdxLow];
 			float absRhLowTHigh = this.RhAndTempToAbsHumidity[rhIdx, tempIdxHigh];
@@ -232,7 +232,7 @@ namespace calcEcoHeater
 		public float humiditySaturatedAir(float inTemperature)
 		{
 			double result = 0.0;
-			double temp = (double)inTemperature;
+			double temp = inTemperature;
 			double coefA = 3.08098008643677E-05;
 			double coefB = -0.000270757668455999;
 			double coefC = 0.0075740855405413;
@@ -251,7 +251,7 @@ namespace calcEcoHeater
 			double pressureOffset = 0.0;
 			double rAir = 286.9;
 			double rVapour = 461.5;
-			density = (pressureAtm + pressureOffset) * (1f + inX) / (rAir * (273.15 + (double)inT) * (1.0 + (double)inX * (rVapour / rAir)));
+			density = (pressureAtm + pressureOffset) * (1f + inX) / (rAir * (273.15 + inT) * (1.0 + inX * (rVapour / rAir)));
 			return (float)density;
 		}
 
@@ -265,7 +265,7 @@ namespace calcEcoHeater
 			double cpAir = 1.006;
 			double cpVapour = 1.84;
 			double hEvaporation = 2501.0;
-			enthalpy = cpAir * (double)inT + (double)inX * (cpVapour * (double)inT + hEvaporation);
+			enthalpy = cpAir * inT + inX * (cpVapour * inT + hEvaporation);
 			return (float)enthalpy;
 		}
 
@@ -278,7 +278,7 @@ namespace calcEcoHeater
 			double cpAir = 1.006;
 			double cpVapour = 1.84;
 			double hEvaporation = 2501.0;
-			temp = (inH - hEvaporation * (double)inX) / (cpAir + cpVapour * (double)inX);
+			temp = (inH - hEvaporation * inX) / (cpAir + cpVapour * inX);
 			return (float)temp;
 		}
 

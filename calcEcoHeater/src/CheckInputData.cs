@@ -23,7 +23,7 @@ namespace calcEcoHeater
 			}
 			// Bit 8 is raised when the compressor runs more than 2 Hz below its maximum while
 			// exhaust air is more than 0.2 K above its minimum.
-			if (outData.compressorFreqHz < unit.comprMaxFrequency - 2f && (double)outData.tempExhaust > unit.tempExhaustAirMin + 0.2)
+			if (outData.compressorFreqHz < unit.comprMaxFrequency - 2f && outData.tempExhaust > unit.tempExhaustAirMin + 0.2)
 			{
 				result |= 8;
 			}
@@ -59,7 +59,7 @@ namespace calcEcoHeater
 			}
 			// The condensation-temperature check applies only to fixed water flow and only before
 			// or after iterating. The outlet temperature is inlet plus dTWater.
-			if (!inData.variableWaterFlow && (beforeIterations | lastIterationDone) && (double)(inData.dTWater + inData.tempWaterInC) > unit.TCondensationMaxC)
+			if (!inData.variableWaterFlow && (beforeIterations | lastIterationDone) && inData.dTWater + inData.tempWaterInC > unit.TCondensationMaxC)
 			{
 				result |= 2048;
 			}

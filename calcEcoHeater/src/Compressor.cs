@@ -162,14 +162,14 @@ namespace calcEcoHeater
             Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1);
             // Row offset n corresponds to a condensing temperature of 35 + 5n. For example, n = 2
             // gives 45–50 °C.
-            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
+            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
+            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
             // offsetFirstCol already includes the +1 label shift, so subtracting 1 restores the
             // temperature -15 + 5k.
-            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + (float)offsetFirstCol * 5.0f, paxRps_kW_2);
+            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
+                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
             return paxRps_kW;
         }
 
@@ -195,12 +195,12 @@ namespace calcEcoHeater
             Pevap_kW2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 9);
             Pevap_kW3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1 + 9);
             Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1 + 9);
-            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + (float)offsetFirstCol * 5.0f, paxRps_kW_2);
+            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
+            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
+            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
+                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
             return paxRps_kW;
         }
 
@@ -227,12 +227,12 @@ namespace calcEcoHeater
             // The temperature must come from the unshifted offset, otherwise the axis would be out
             // by 50 K.
             offsetFirstRow = offsetFirstRow - 10;
-            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + (float)offsetFirstCol * 5.0f, paxRps_kW_2);
+            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
+            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
+            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
+                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
             return paxRps_kW;
         }
 
@@ -256,12 +256,12 @@ namespace calcEcoHeater
             Pevap_kW3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1 + 9);
             Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1 + 9);
             offsetFirstRow = offsetFirstRow - 10;
-            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + (float)offsetFirstCol * 5.0f, paxRps_kW_2);
+            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
+            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
+            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
+                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
             return paxRps_kW;
         }
 
@@ -312,19 +312,19 @@ namespace calcEcoHeater
 
             // temp4 is reused here. It first holds a row value for the high-speed part, then later
             // the low-speed result.
-            temp4 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, copHi1,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, copHi2);
-            temp5 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, copLo1,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, copLo2);
-            temp = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, temp4,
-                -15.0f + (float)offsetFirstCol * 5.0f, temp5);
+            temp4 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, copHi1,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, copHi2);
+            temp5 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, copLo1,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, copLo2);
+            temp = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, temp4,
+                -15.0f + offsetFirstCol * 5.0f, temp5);
             // Second part
-            temp2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, copLoRps1,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, copLoRps2);
-            temp3 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, copLoRps3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, copLoRps4);
-            temp4 = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, temp2,
-                -15.0f + (float)offsetFirstCol * 5.0f, temp3);
+            temp2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, copLoRps1,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, copLoRps2);
+            temp3 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, copLoRps3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, copLoRps4);
+            temp4 = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, temp2,
+                -15.0f + offsetFirstCol * 5.0f, temp3);
 
             // The low-speed value belongs to the minimum frequency and the high-speed value to the
             // maximum. A frequency outside that range extrapolates.
@@ -362,23 +362,23 @@ namespace calcEcoHeater
             Pevap_kW2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol);
             Pevap_kW3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1);
             Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1);
-            paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            temp = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + (float)offsetFirstCol * 5.0f, paxRps_kW_2);
+            paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
+            paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
+            temp = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
+                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
             // Second part of table (row 11 -> 18) are capacities with the compressor at 30 Hz (lowest speed of the compressor).
             Pevap_kW = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 9);
             Pevap_kW2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 9);
             Pevap_kW3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1 + 9);
             Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1 + 9);
-            paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + (float)offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + ((float)offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            temp2 = calculations.intExtPol2points(Tevap, -15.0f + ((float)offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + (float)offsetFirstCol * 5.0f, paxRps_kW_2);
+            paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
+            paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
+            temp2 = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
+                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
             temp3 = calculations.intExtPol2points(ComprFrequency, ComprMinFrequency, temp2, ComprMaxFrequency, temp);
             paxRps_kW = temp3;
             return paxRps_kW;

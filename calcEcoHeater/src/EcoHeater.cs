@@ -92,7 +92,7 @@ namespace calcEcoHeater
                ref bool ConvergenceIsReached)
         {
             int returnVal = 0;           // returned from functions
-            bool csvError = false; ;
+            bool csvError = false;
 
             InData inData = new InData();
             inData.passWordREcalc = passREcalc;
@@ -444,7 +444,7 @@ namespace calcEcoHeater
             }
 
             // dPWater
-            double lPerSecCond = Convert.ToDouble(outData[i].volFlowWater_lPerSec);
+            double lPerSecCond = outData[i].volFlowWater_lPerSec;
             // A quadratic fit of pressure drop over water flow, taken as an absolute value so the
             // result is never negative.
             outData[i].dPWater = Math.Abs((float)Math.Pow(lPerSecCond, 2) * unit.C2waterPressDrop + (float)lPerSecCond * unit.C1waterPressDrop + unit.C0waterPressDrop);
@@ -480,7 +480,7 @@ namespace calcEcoHeater
 
             //dPWater
             CalcAirData airData = new CalcAirData();
-            double lPerSecCond = outData[i].volFlowWater_lPerSec; ;
+            double lPerSecCond = outData[i].volFlowWater_lPerSec;
             // A quadratic fit of pressure drop over water flow in l/s.
             outData[i].dPWater = (float)Math.Pow(lPerSecCond, 2) * unit.C2waterPressDrop + (float)lPerSecCond * unit.C1waterPressDrop + unit.C0waterPressDrop;
 
@@ -514,7 +514,7 @@ namespace calcEcoHeater
             outData[i].massFlowUpstreamEvaporator = (outData[i].densityAirIn_kgPerm3 * inData.volFlowAir_m3PerSec);
             // Converts moist air mass flow to dry air mass flow. For example, 1.2 kg/s at 0.008
             // kg/kg gives about 1.19 kg/s.
-            outData[i].massFlow_mDry = (float)((outData[i].massFlowUpstreamEvaporator) / (1 + outData[i].humidityAirIn));
+            outData[i].massFlow_mDry = (outData[i].massFlowUpstreamEvaporator) / (1 + outData[i].humidityAirIn);
 
             // Exhaust air after Evaporator
             // Initial temp of exhaust air (this temp has is changed in the upgoing iterationCounter)
@@ -611,7 +611,7 @@ namespace calcEcoHeater
             }
 
             // dPWater
-            Double lPerSecCondIn = Convert.ToDouble(inData.volFlowWater_lPerSec);
+            Double lPerSecCondIn = inData.volFlowWater_lPerSec;
             outData[i].dPWater = unit.C2waterPressDrop * (float)Math.Pow(lPerSecCondIn, 2) + unit.C1waterPressDrop * (float)lPerSecCondIn + unit.C0waterPressDrop;
 
             return returnVal;

@@ -138,10 +138,7 @@ namespace calcEcoHeater
         /// </summary>
         public CoilIterationResult calc_evaporator(CoilCalc_inData coilCalc_inData, InData inData, UnitProperties unit, ref int errCode)
         {
-            CoilIterationResult coilIterationResult = new CoilIterationResult();
-            coilIterationResult = CoilIteration(coilCalc_inData, inData, unit, ref errCode);
-
-            return coilIterationResult;
+            return CoilIteration(coilCalc_inData, inData, unit, ref errCode);
         }
 
         /// <summary>
@@ -158,7 +155,7 @@ namespace calcEcoHeater
             int it;
             CoilInData dataForCoilCalc_unit;
 
-            int n_iterations_max = (int)unit.n_antal_iterationer_max;
+            int n_iterations_max = unit.n_antal_iterationer_max;
 
             // The library mode follows condenserCalculation: 3 for a condenser, 4 for an evaporator.
             dataForCoilCalc_unit = assembleCoilInData(coilCalc_inData, unit, coilCalc_inData.condenserCalculation, inData.passWordREcalc);
