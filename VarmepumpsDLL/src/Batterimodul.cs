@@ -535,7 +535,7 @@ namespace VarmepumpsDLL {
             // Initiera loopvariabler
             int n_max_batteriiterationer = 10;
             double batteritemperatur2 = 0;  // temperaturen i den andra hjälppunkten vid iterationsberäkning
-            double P_batteri_change = 0;
+            double P_batteri_foregaende = 0;
             int n_iterationer = 1;
 
             // Beräkna rekommenderad förångningstemperatur vid förångningsberäkning
@@ -569,7 +569,7 @@ namespace VarmepumpsDLL {
                 }
                 // The capacity from the previous pass is saved before the new call, because the
                 // secant step needs both the old and the new capacity.
-                P_batteri_change = Batteriiteration.P_batteri;
+                P_batteri_foregaende = Batteriiteration.P_batteri;
                 // Kontrollera maxtemperaturer samt sätta på nytt indata för AMCS förångningsrutin
                 if (Batteriberakningsindata.kondensorberakning == false) {
                     // The clamp order matters. The maximum is applied last, so it wins over the
@@ -701,16 +701,16 @@ namespace VarmepumpsDLL {
                 } else {
                     // The current temperature is kept so that, after the step, it becomes the
                     // previous point for the next secant step.
-                    double temp1 = Batteriiteration.T_forangning_kondensering;
-                    if (Batteriiteration.P_batteri != P_batteri_change) {
+                    double batteritemperatur1 = Batteriiteration.T_forangning_kondensering;
+                    if (Batteriiteration.P_batteri != P_batteri_foregaende) {
                         // Secant step. It extrapolates linearly through the last two (temperature,
                         // capacity) points towards P_onskad. Example: T=5 gives P=10 and the
                         // previous T=4 gave P=9; with a target of 12 the next T is 5 +
                         // (5-4)/(10-9)*(12-10) = 7. The guard skips the step when capacity did not
                         // change, which would otherwise divide by zero.
-                        Batteriiteration.T_forangning_kondensering = Batteriiteration.T_forangning_kondensering + (Batteriiteration.T_forangning_kondensering - batteritemperatur2) / (Batteriiteration.P_batteri - P_batteri_change) * (Batteriberakningsindata.P_onskad - Batteriiteration.P_batteri);
+                        Batteriiteration.T_forangning_kondensering = Batteriiteration.T_forangning_kondensering + (Batteriiteration.T_forangning_kondensering - batteritemperatur2) / (Batteriiteration.P_batteri - P_batteri_foregaende) * (Batteriberakningsindata.P_onskad - Batteriiteration.P_batteri);
                     }
-                    batteritemperatur2 = temp1;
+                    batteritemperatur2 = batteritemperatur1;
                 }
             } // slut iterationsloop
 

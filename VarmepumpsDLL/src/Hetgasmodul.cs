@@ -5,8 +5,6 @@ namespace VarmepumpsDLL
     class Hetgasmodul
     {
         private Hetgasberakning_resultat Hetgasoverhettning_sammanstallning;
-        private double Hetgasoverhettning;
-        private double Interpolera;
 
 
         public Hetgasberakning_resultat hetgasoverhettning_sammanstallning(Hetgasberakningsindata Hetgasindata, Indata Konstanter, int n_aktiva_kretsar)
@@ -147,13 +145,13 @@ namespace VarmepumpsDLL
             // This is the mass flow: cooling capacity divided by the enthalpy rise across the
             // evaporator. If h1 equals h2 the result is Infinity, and the rise in the next step
             // becomes 0.
-            double Hetgasoverhettning_venttryck = Hetgasindata.P_kyla / (h1.interpolerad - Gasoverhettad_efter_foravdrjare.interpolerad);
+            double m_koldmedium = Hetgasindata.P_kyla / (h1.interpolerad - Gasoverhettad_efter_foravdrjare.interpolerad);
 
             T2_berakning.undre = 0;
             T2_berakning.ovre = 0;
             // Discharge enthalpy is the suction enthalpy plus the compressor power per unit of
             // mass flow. For example, 300 + 2.4 / 0.03 = 380.
-            T2_berakning.interpolerad = h1.interpolerad + P2_el_berakning / Hetgasoverhettning_venttryck;
+            T2_berakning.interpolerad = h1.interpolerad + P2_el_berakning / m_koldmedium;
 
             // In the reverse lookup, the pressure and enthalpy give a temperature that is written
             // into Vatska_efter_kondensering. Its interpolerad then becomes the discharge
@@ -161,9 +159,7 @@ namespace VarmepumpsDLL
             interpolationsvarden_overhettad_gas(Konstanter.overhettad_gas, ref p_kondensering, ref Vatska_efter_kondensering, ref T2_berakning, false, false);
 
             // Superheat is the discharge temperature minus the condensing temperature.
-            Hetgasoverhettning = Vatska_efter_kondensering.interpolerad - Hetgasindata.T_kondensering;
-
-            return Hetgasoverhettning;
+            return Vatska_efter_kondensering.interpolerad - Hetgasindata.T_kondensering;
         }
 
 
@@ -373,9 +369,7 @@ namespace VarmepumpsDLL
             // With x_1 = 0, x_2 = 10, y_1 = 100, y_2 = 150 and x = 4 this gives 120. Equal x_1 and
             // x_2 give a division by zero, which for doubles yields Infinity or NaN rather than an
             // exception.
-            Interpolera = y_1 + (y_1 - y_2) / (x_1 - x_2) * (x - x_1);
-
-            return Interpolera;
+            return y_1 + (y_1 - y_2) / (x_1 - x_2) * (x - x_1);
         }
 
 

@@ -495,7 +495,6 @@ namespace VarmepumpsDLL
                 // Startläge för forloopen är startpunkt1 + 1 för att kolumn E har kördata -40 grader i sig och då akan inte systemet fel hamna fel kolumn som i version 2.0 då tilldelades fel startpunkt i forloopen.
                 for (int k = startpunkt1 + 1; k <= startpunkt1 + antal_rader_delmatris - 1; k++)
                 {
-                    double dd = stringToDouble(Kompressordata1[0, k]);
                     if (T_forangning < stringToDouble(Kompressordata1[0, k]))
                     {
                         kolumn = k - 1;
@@ -511,7 +510,6 @@ namespace VarmepumpsDLL
                 // Same search down column 0 for the condensing row, within rows 1 to 9.
                 for (int k = 1; k <= antal_kolumner_delmatris - 1; k++)
                 {
-                    double dd = stringToDouble(Kompressordata1[k, 0]);
                     if (T_kondensering < stringToDouble(Kompressordata1[k, 0]))
                     {
                         rad = k - 1;
@@ -522,10 +520,10 @@ namespace VarmepumpsDLL
                     rad = 1;
 
 
-                double asd = stringToDouble(Kompressordata1[rad, 0]);
-                double dsa = stringToDouble(Kompressordata1[rad + 1, 0]);
-                double sda = stringToDouble(Kompressordata1[0, kolumn]);
-                double dsa2 = stringToDouble(Kompressordata1[0, kolumn + 1]);
+                double T_kondensering_undre = stringToDouble(Kompressordata1[rad, 0]);
+                double T_kondensering_ovre = stringToDouble(Kompressordata1[rad + 1, 0]);
+                double T_forangning_undre = stringToDouble(Kompressordata1[0, kolumn]);
+                double T_forangning_ovre = stringToDouble(Kompressordata1[0, kolumn + 1]);
 
 
 
@@ -582,10 +580,10 @@ namespace VarmepumpsDLL
                         kolumn++;
                     }
 
-                    asd = stringToDouble(Kompressordata1[rad, 0]);
-                    dsa = stringToDouble(Kompressordata1[rad + 1, 0]);
-                    sda = stringToDouble(Kompressordata1[0, kolumn]);
-                    dsa2 = stringToDouble(Kompressordata1[0, kolumn + 1]);
+                    T_kondensering_undre = stringToDouble(Kompressordata1[rad, 0]);
+                    T_kondensering_ovre = stringToDouble(Kompressordata1[rad + 1, 0]);
+                    T_forangning_undre = stringToDouble(Kompressordata1[0, kolumn]);
+                    T_forangning_ovre = stringToDouble(Kompressordata1[0, kolumn + 1]);
 
                     try
                     {
@@ -639,18 +637,18 @@ namespace VarmepumpsDLL
                 aa = stringToDouble(Kompressordata1[rad + forskjutning + 1, kolumn + 1]);
 
                 // Interpolera i rad
-                U = Q + (Q - R) / (sda - dsa2) * (T_forangning - sda);
-                V = S + (S - T) / (sda - dsa2) * (T_forangning - sda);
+                U = Q + (Q - R) / (T_forangning_undre - T_forangning_ovre) * (T_forangning - T_forangning_undre);
+                V = S + (S - T) / (T_forangning_undre - T_forangning_ovre) * (T_forangning - T_forangning_undre);
 
                 // Interpolera i kolumn
-                q1 = U + (U - V) / (asd - dsa) * (T_kondensering - asd);
+                q1 = U + (U - V) / (T_kondensering_undre - T_kondensering_ovre) * (T_kondensering - T_kondensering_undre);
 
                 // Interpolera i rad
-                W = X + (X - Y) / (sda - dsa2) * (T_forangning - sda);
-                ab = Z + (Z - aa) / (sda - dsa2) * (T_forangning - sda);
+                W = X + (X - Y) / (T_forangning_undre - T_forangning_ovre) * (T_forangning - T_forangning_undre);
+                ab = Z + (Z - aa) / (T_forangning_undre - T_forangning_ovre) * (T_forangning - T_forangning_undre);
 
                 // Interpolera i kolumn
-                q2 = W + (W - ab) / (asd - dsa) * (T_kondensering - asd);
+                q2 = W + (W - ab) / (T_kondensering_undre - T_kondensering_ovre) * (T_kondensering - T_kondensering_undre);
 
                 // The order of i must match the sub-matrix start columns: 1 is the max point, 2 is
                 // point 1, 3 is point 2, 4 is the min point.

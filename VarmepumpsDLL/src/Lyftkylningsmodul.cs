@@ -28,7 +28,7 @@ namespace VarmepumpsDLL
                 double T_till_mattad_luft = airData.calcTempFromSaturatedAir(Uppstroms_forangare.x);
                 double T_forangningstemperatur_temp = Uppstroms_forangare.T;
                 double T_forangningstemperatur_temp_ny;
-                double T_forangningstemperatur2_temp = 1;
+                double RH_mattad_luft = 1;
                 double RH_forangningstemperatur_temp = Uppstroms_forangare.RH;
 
                 double h_forangningstemperatur_temp;
@@ -40,10 +40,9 @@ namespace VarmepumpsDLL
                     // Secant step toward the temperature at which air holding the outlet humidity
                     // has relative humidity n_forangning. Its two anchor points are the inlet
                     // state (inlet temperature, inlet RH) and the saturation temperature of the
-                    // inlet humidity, where RH is 1; T_forangningstemperatur2_temp holds that RH
-                    // of 1, not a temperature. The loop stops when the RH is within 0.1 % of
-                    // n_forangning, or after 19 steps.
-                    T_forangningstemperatur_temp = T_forangningstemperatur_temp + (T_forangningstemperatur_temp - T_till_mattad_luft) / (RH_forangningstemperatur_temp - T_forangningstemperatur2_temp) * (Data.n_forangning - RH_forangningstemperatur_temp);
+                    // inlet humidity, where RH is RH_mattad_luft (1). The loop stops when the RH is
+                    // within 0.1 % of n_forangning, or after 19 steps.
+                    T_forangningstemperatur_temp = T_forangningstemperatur_temp + (T_forangningstemperatur_temp - T_till_mattad_luft) / (RH_forangningstemperatur_temp - RH_mattad_luft) * (Data.n_forangning - RH_forangningstemperatur_temp);
                     RH_forangningstemperatur_temp = airData.calcRelHumidity(T_forangningstemperatur_temp, Nedstroms_forangare.x);
                     j++;
                 }
