@@ -29,7 +29,7 @@ namespace KylmaskinsDLL
             if (kylberakning_indata.MasterSelection == true)
             {
                 // Keep-data-open is switched on for the MasterSelection run and switched off again
-                // at line 239, just before the single return. An exception thrown in between would
+                // at the end, just before the single return. An exception thrown in between would
                 // leave it on.
                 acms.SetKeepDataOpen(true);
                 acms.SetUseNativeCalls(false);
@@ -114,9 +114,8 @@ namespace KylmaskinsDLL
             Enskild_iteration[] kylberakning_resultat_3_krets = new Enskild_iteration[1];
 
             // The sizing loops aim at a target lowered by Delta_T_sakerhet, which is 0.1 K. A
-            // target of 16.0 °C is therefore sized for 15.9 °C. Line 138 restores the true target
-            // before the result checks, so every check from line 151 on compares against the
-            // unlowered value.
+            // target of 16.0 °C is therefore sized for 15.9 °C. The true target is restored
+            // before the result checks, so every check compares against the unlowered value.
             kylberakning_indata.T_tilluft = kylberakning_indata.T_tilluft - kylberakning_indata.Delta_T_sakerhet;
 
             if (kylberakning_indata.n_kretsar == 1)
@@ -310,7 +309,8 @@ namespace KylmaskinsDLL
 
             // i starts at -1 so that the first pass is i = 0, which reuses the existing element 0.
             int i = -1;
-            // This seeds element 0 before the loop. Every pass overwrites n_avbrott at line 867.
+            // This seeds element 0 before the loop. Every pass overwrites n_avbrott in the
+            // convergence tests.
             kylberakning_resultat[0].n_avbrott = 0.1;
             bool konvergens_uppnadd = false;
             bool energiforlust_test = false;
@@ -330,8 +330,8 @@ namespace KylmaskinsDLL
                     // i - 1 always holds the previous pass, and many steps below read from it.
                     Array.Resize(ref kylberakning_resultat, kylberakning_resultat.GetLength(0) + 1);
                 }
-                // vaxel is reset every pass. It becomes true again only through the branch at line
-                // 662, which reads the previous pass.
+                // vaxel is reset every pass. It becomes true again only through the evaporator
+                // branch that reads the previous pass.
                 kylberakning_resultat[i].Forangardata.vaxel = false;
 
                 //Tilluftsdata_onskad
@@ -423,7 +423,7 @@ namespace KylmaskinsDLL
                 kylberakning_resultat[i].Kondensordata.Delta_T_underkylning = kylberakning_indata.Delta_T_underkylning;
                 // For "ACU", the condenser sits in the extract air upstream of the rotor, so its
                 // air inlet is the extract-air state. Every other value of kondensorplacering
-                // takes the ACR branch at line 490.
+                // takes the ACR branch below.
                 if (kylberakning_indata.kondensorplacering == "ACU") //ACU berakning
                 {
                     kylberakning_resultat[i].Kondensordata.T = kylberakning_resultat[i].Franluftsdata.T;
@@ -556,7 +556,7 @@ namespace KylmaskinsDLL
 
                     // The rotor's supply side is first seeded with the desired supply state. After
                     // that it uses Forangardata_rotor from the previous pass, of which only
-                    // V_rho_12 is set in this method (at line 649).
+                    // V_rho_12 is set in this method.
                     if (i == 0)
                     {
                         kylberakning_resultat[i].Rotordata = rotormodul.berakna_rotor(kylberakning_indata.Rotor, kylberakning_resultat[i].Uteluftsdata, kylberakning_resultat[i].Tilluftsdata_onskad, kylberakning_resultat[i].Franluft_uppstroms_rotor_data, false);
@@ -830,7 +830,7 @@ namespace KylmaskinsDLL
                 }
 
                 // Evaporating temperatures restart from T_forangning_start on every pass. The coil
-                // result overwrites them at line 742.
+                // result overwrites them.
                 kylberakning_resultat[i].Forangardata.T_forangning_Krets_1 = kylberakning_indata.T_forangning_start;
                 kylberakning_resultat[i].Forangardata.T_forangning_Krets_2 = kylberakning_indata.T_forangning_start;
                 kylberakning_resultat[i].Forangardata.T_forangning_Krets_3 = kylberakning_indata.T_forangning_start;
