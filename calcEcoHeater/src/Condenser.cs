@@ -60,8 +60,8 @@ namespace calcEcoHeater
             float massFlodeVatten0pcnt_KgPerH,
             float massFlodeVatten30pcnt_KgPerH)
         {
-            float[] temp4 = new float[5];
-            float[] temp3 = new float[5];
+            float[] massFlowPoints = new float[5];
+            float[] valuePoints = new float[5];
             float dT_extWater0pcnt;
             float dT_extWater30pcnt;
             float dT_water0pcnt;
@@ -111,52 +111,52 @@ namespace calcEcoHeater
             }
             // Left-hand columns hold the 0 % glycol data: mass flows in colExt2_dTminus and values
             // in rowInt2_dTminus.
-            temp4[0] = csv.readValueFromArray(y2 + rowMinus6 + 2, mfEaRows + colExt2_dTminus);
-            temp4[1] = csv.readValueFromArray(y2 + rowMinus6 + 3, mfEaRows + colExt2_dTminus);
-            temp4[2] = csv.readValueFromArray(y2 + rowMinus6 + 4, mfEaRows + colExt2_dTminus);
-            temp4[3] = csv.readValueFromArray(y2 + rowMinus6 + 5, mfEaRows + colExt2_dTminus);
-            temp3[0] = csv.readValueFromArray(y2 + rowMinus6 + 2, mfEaRows + rowInt2_dTminus);
-            temp3[1] = csv.readValueFromArray(y2 + rowMinus6 + 3, mfEaRows + rowInt2_dTminus);
-            temp3[2] = csv.readValueFromArray(y2 + rowMinus6 + 4, mfEaRows + rowInt2_dTminus);
-            temp3[3] = csv.readValueFromArray(y2 + rowMinus6 + 5, mfEaRows + rowInt2_dTminus);
+            massFlowPoints[0] = csv.readValueFromArray(y2 + rowMinus6 + 2, mfEaRows + colExt2_dTminus);
+            massFlowPoints[1] = csv.readValueFromArray(y2 + rowMinus6 + 3, mfEaRows + colExt2_dTminus);
+            massFlowPoints[2] = csv.readValueFromArray(y2 + rowMinus6 + 4, mfEaRows + colExt2_dTminus);
+            massFlowPoints[3] = csv.readValueFromArray(y2 + rowMinus6 + 5, mfEaRows + colExt2_dTminus);
+            valuePoints[0] = csv.readValueFromArray(y2 + rowMinus6 + 2, mfEaRows + rowInt2_dTminus);
+            valuePoints[1] = csv.readValueFromArray(y2 + rowMinus6 + 3, mfEaRows + rowInt2_dTminus);
+            valuePoints[2] = csv.readValueFromArray(y2 + rowMinus6 + 4, mfEaRows + rowInt2_dTminus);
+            valuePoints[3] = csv.readValueFromArray(y2 + rowMinus6 + 5, mfEaRows + rowInt2_dTminus);
             dT_extWater0pcnt = calculations.intExtPol4points(massFlodeVatten0pcnt_KgPerH,
-                temp4, temp3);
-            temp4[0] = csv.readValueFromArray(y2 + rowMinus12 + 2, mfEaRows + colExt2_dTminus);
-            temp4[1] = csv.readValueFromArray(y2 + rowMinus12 + 3, mfEaRows + colExt2_dTminus);
-            temp4[2] = csv.readValueFromArray(y2 + rowMinus12 + 4, mfEaRows + colExt2_dTminus);
-            temp4[3] = csv.readValueFromArray(y2 + rowMinus12 + 5, mfEaRows + colExt2_dTminus);
-            temp3[0] = csv.readValueFromArray(y2 + rowMinus12 + 2, mfEaRows + rowInt2_dTminus);
-            temp3[1] = csv.readValueFromArray(y2 + rowMinus12 + 3, mfEaRows + rowInt2_dTminus);
-            temp3[2] = csv.readValueFromArray(y2 + rowMinus12 + 4, mfEaRows + rowInt2_dTminus);
-            temp3[3] = csv.readValueFromArray(y2 + rowMinus12 + 5, mfEaRows + rowInt2_dTminus);
+                massFlowPoints, valuePoints);
+            massFlowPoints[0] = csv.readValueFromArray(y2 + rowMinus12 + 2, mfEaRows + colExt2_dTminus);
+            massFlowPoints[1] = csv.readValueFromArray(y2 + rowMinus12 + 3, mfEaRows + colExt2_dTminus);
+            massFlowPoints[2] = csv.readValueFromArray(y2 + rowMinus12 + 4, mfEaRows + colExt2_dTminus);
+            massFlowPoints[3] = csv.readValueFromArray(y2 + rowMinus12 + 5, mfEaRows + colExt2_dTminus);
+            valuePoints[0] = csv.readValueFromArray(y2 + rowMinus12 + 2, mfEaRows + rowInt2_dTminus);
+            valuePoints[1] = csv.readValueFromArray(y2 + rowMinus12 + 3, mfEaRows + rowInt2_dTminus);
+            valuePoints[2] = csv.readValueFromArray(y2 + rowMinus12 + 4, mfEaRows + rowInt2_dTminus);
+            valuePoints[3] = csv.readValueFromArray(y2 + rowMinus12 + 5, mfEaRows + rowInt2_dTminus);
             // The 0 % mass flow is used for both row blocks of the 0 % side.
             dT_extWater30pcnt = calculations.intExtPol4points(massFlodeVatten0pcnt_KgPerH,
-                temp4, temp3);
+                massFlowPoints, valuePoints);
             dT_water0pcnt = calculations.intExtPol2points(inDatadTWater, dT_minusMinus, dT_extWater0pcnt,
                 dT_plusMinus, dT_extWater30pcnt);
 
             // Right-hand columns, 12 further over, hold the 30 % glycol data, read at the 30 %
             // mass flow.
-            temp4[0] = csv.readValueFromArray(y2 + rowPlus6 + 2, mfEaRows + colExt2_dTplus);
-            temp4[1] = csv.readValueFromArray(y2 + rowPlus6 + 3, mfEaRows + colExt2_dTplus);
-            temp4[2] = csv.readValueFromArray(y2 + rowPlus6 + 4, mfEaRows + colExt2_dTplus);
-            temp4[3] = csv.readValueFromArray(y2 + rowPlus6 + 5, mfEaRows + colExt2_dTplus);
-            temp3[0] = csv.readValueFromArray(y2 + rowPlus6 + 2, mfEaRows + rowInt2_dTplus);
-            temp3[1] = csv.readValueFromArray(y2 + rowPlus6 + 3, mfEaRows + rowInt2_dTplus);
-            temp3[2] = csv.readValueFromArray(y2 + rowPlus6 + 4, mfEaRows + rowInt2_dTplus);
-            temp3[3] = csv.readValueFromArray(y2 + rowPlus6 + 5, mfEaRows + rowInt2_dTplus);
+            massFlowPoints[0] = csv.readValueFromArray(y2 + rowPlus6 + 2, mfEaRows + colExt2_dTplus);
+            massFlowPoints[1] = csv.readValueFromArray(y2 + rowPlus6 + 3, mfEaRows + colExt2_dTplus);
+            massFlowPoints[2] = csv.readValueFromArray(y2 + rowPlus6 + 4, mfEaRows + colExt2_dTplus);
+            massFlowPoints[3] = csv.readValueFromArray(y2 + rowPlus6 + 5, mfEaRows + colExt2_dTplus);
+            valuePoints[0] = csv.readValueFromArray(y2 + rowPlus6 + 2, mfEaRows + rowInt2_dTplus);
+            valuePoints[1] = csv.readValueFromArray(y2 + rowPlus6 + 3, mfEaRows + rowInt2_dTplus);
+            valuePoints[2] = csv.readValueFromArray(y2 + rowPlus6 + 4, mfEaRows + rowInt2_dTplus);
+            valuePoints[3] = csv.readValueFromArray(y2 + rowPlus6 + 5, mfEaRows + rowInt2_dTplus);
             dT_extWater0pcnt = calculations.intExtPol4points(massFlodeVatten30pcnt_KgPerH,
-                temp4, temp3);
-            temp4[0] = csv.readValueFromArray(y2 + rowPlus12 + 2, mfEaRows + colExt2_dTplus);
-            temp4[1] = csv.readValueFromArray(y2 + rowPlus12 + 3, mfEaRows + colExt2_dTplus);
-            temp4[2] = csv.readValueFromArray(y2 + rowPlus12 + 4, mfEaRows + colExt2_dTplus);
-            temp4[3] = csv.readValueFromArray(y2 + rowPlus12 + 5, mfEaRows + colExt2_dTplus);
-            temp3[0] = csv.readValueFromArray(y2 + rowPlus12 + 2, mfEaRows + rowInt2_dTplus);
-            temp3[1] = csv.readValueFromArray(y2 + rowPlus12 + 3, mfEaRows + rowInt2_dTplus);
-            temp3[2] = csv.readValueFromArray(y2 + rowPlus12 + 4, mfEaRows + rowInt2_dTplus);
-            temp3[3] = csv.readValueFromArray(y2 + rowPlus12 + 5, mfEaRows + rowInt2_dTplus);
+                massFlowPoints, valuePoints);
+            massFlowPoints[0] = csv.readValueFromArray(y2 + rowPlus12 + 2, mfEaRows + colExt2_dTplus);
+            massFlowPoints[1] = csv.readValueFromArray(y2 + rowPlus12 + 3, mfEaRows + colExt2_dTplus);
+            massFlowPoints[2] = csv.readValueFromArray(y2 + rowPlus12 + 4, mfEaRows + colExt2_dTplus);
+            massFlowPoints[3] = csv.readValueFromArray(y2 + rowPlus12 + 5, mfEaRows + colExt2_dTplus);
+            valuePoints[0] = csv.readValueFromArray(y2 + rowPlus12 + 2, mfEaRows + rowInt2_dTplus);
+            valuePoints[1] = csv.readValueFromArray(y2 + rowPlus12 + 3, mfEaRows + rowInt2_dTplus);
+            valuePoints[2] = csv.readValueFromArray(y2 + rowPlus12 + 4, mfEaRows + rowInt2_dTplus);
+            valuePoints[3] = csv.readValueFromArray(y2 + rowPlus12 + 5, mfEaRows + rowInt2_dTplus);
             dT_extWater30pcnt = calculations.intExtPol4points(massFlodeVatten30pcnt_KgPerH,
-                temp4, temp3);
+                massFlowPoints, valuePoints);
             dT_water30pcnt = calculations.intExtPol2points(inDatadTWater, dT_minusMinus, dT_extWater0pcnt,
                 dT_plusMinus, dT_extWater30pcnt);
             // Glycol content is interpolated linearly between the 0 % and 30 % results. Values
@@ -174,8 +174,8 @@ namespace calcEcoHeater
             float inDataTempGlykolvatten_in_C, float inDatadTWater, float inDataGlykolhaltPcnt,
             float massFlodeVatten0pcnt_KgPerH, float massFlodeVatten30pcnt_KgPerH)
         {
-            float[] temp4 = new float[5];
-            float[] temp3 = new float[5];
+            float[] massFlowPoints = new float[5];
+            float[] valuePoints = new float[5];
             float condPHeat_ExtWater0pcnt;
             float condPHeat_ExtWater30pcnt;
             float condPHeat_Water0pcnt;
@@ -215,51 +215,51 @@ namespace calcEcoHeater
                 dT_minusMinus = 12.0f;
                 dT_plusMinus = 18.0f;
             }
-            temp4[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + colExt2_dTminus);
-            temp4[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + colExt2_dTminus);
-            temp4[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + colExt2_dTminus);
-            temp4[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + colExt2_dTminus);
-            temp3[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + rowInt2_dTminus);
-            temp3[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + rowInt2_dTminus);
-            temp3[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + rowInt2_dTminus);
-            temp3[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + rowInt2_dTminus);
+            massFlowPoints[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + colExt2_dTminus);
+            massFlowPoints[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + colExt2_dTminus);
+            massFlowPoints[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + colExt2_dTminus);
+            massFlowPoints[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + colExt2_dTminus);
+            valuePoints[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + rowInt2_dTminus);
+            valuePoints[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + rowInt2_dTminus);
+            valuePoints[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + rowInt2_dTminus);
+            valuePoints[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + rowInt2_dTminus);
             condPHeat_ExtWater0pcnt = calculations.intExtPol4points(massFlodeVatten0pcnt_KgPerH,
-                temp4, temp3);
-            temp4[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + colExt2_dTminus);
-            temp4[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + colExt2_dTminus);
-            temp4[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + colExt2_dTminus);
-            temp4[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + colExt2_dTminus);
-            temp3[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + rowInt2_dTminus);
-            temp3[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + rowInt2_dTminus);
-            temp3[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + rowInt2_dTminus);
-            temp3[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + rowInt2_dTminus);
+                massFlowPoints, valuePoints);
+            massFlowPoints[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + colExt2_dTminus);
+            massFlowPoints[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + colExt2_dTminus);
+            massFlowPoints[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + colExt2_dTminus);
+            massFlowPoints[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + colExt2_dTminus);
+            valuePoints[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + rowInt2_dTminus);
+            valuePoints[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + rowInt2_dTminus);
+            valuePoints[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + rowInt2_dTminus);
+            valuePoints[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + rowInt2_dTminus);
             condPHeat_ExtWater30pcnt = calculations.intExtPol4points(massFlodeVatten0pcnt_KgPerH,
-                temp4, temp3);
+                massFlowPoints, valuePoints);
             condPHeat_Water0pcnt =
                 calculations.intExtPol2points(inDatadTWater, dT_minusMinus, condPHeat_ExtWater0pcnt, dT_plusMinus,
                     condPHeat_ExtWater30pcnt);
             // The 30 % side reuses rowMinus6 and rowMinus12. These equal the row offsets used by
             // the temperature-rise method.
-            temp4[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + colExt2_dTplus);
-            temp4[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + colExt2_dTplus);
-            temp4[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + colExt2_dTplus);
-            temp4[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + colExt2_dTplus);
-            temp3[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + rowInt2_dTplus);
-            temp3[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + rowInt2_dTplus);
-            temp3[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + rowInt2_dTplus);
-            temp3[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + rowInt2_dTplus);
+            massFlowPoints[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + colExt2_dTplus);
+            massFlowPoints[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + colExt2_dTplus);
+            massFlowPoints[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + colExt2_dTplus);
+            massFlowPoints[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + colExt2_dTplus);
+            valuePoints[0] = csv.readValueFromArray(y + rowMinus6 + 2, mfEffectEaRows + rowInt2_dTplus);
+            valuePoints[1] = csv.readValueFromArray(y + rowMinus6 + 3, mfEffectEaRows + rowInt2_dTplus);
+            valuePoints[2] = csv.readValueFromArray(y + rowMinus6 + 4, mfEffectEaRows + rowInt2_dTplus);
+            valuePoints[3] = csv.readValueFromArray(y + rowMinus6 + 5, mfEffectEaRows + rowInt2_dTplus);
             condPHeat_ExtWater0pcnt = calculations.intExtPol4points(massFlodeVatten30pcnt_KgPerH,
-                temp4, temp3);
-            temp4[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + colExt2_dTplus);
-            temp4[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + colExt2_dTplus);
-            temp4[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + colExt2_dTplus);
-            temp4[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + colExt2_dTplus);
-            temp3[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + rowInt2_dTplus);
-            temp3[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + rowInt2_dTplus);
-            temp3[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + rowInt2_dTplus);
-            temp3[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + rowInt2_dTplus);
+                massFlowPoints, valuePoints);
+            massFlowPoints[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + colExt2_dTplus);
+            massFlowPoints[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + colExt2_dTplus);
+            massFlowPoints[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + colExt2_dTplus);
+            massFlowPoints[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + colExt2_dTplus);
+            valuePoints[0] = csv.readValueFromArray(y + rowMinus12 + 2, mfEffectEaRows + rowInt2_dTplus);
+            valuePoints[1] = csv.readValueFromArray(y + rowMinus12 + 3, mfEffectEaRows + rowInt2_dTplus);
+            valuePoints[2] = csv.readValueFromArray(y + rowMinus12 + 4, mfEffectEaRows + rowInt2_dTplus);
+            valuePoints[3] = csv.readValueFromArray(y + rowMinus12 + 5, mfEffectEaRows + rowInt2_dTplus);
             condPHeat_ExtWater30pcnt = calculations.intExtPol4points(massFlodeVatten30pcnt_KgPerH,
-                temp4, temp3);
+                massFlowPoints, valuePoints);
             condPHeat_Water30pcnt =
                 calculations.intExtPol2points(inDatadTWater, dT_minusMinus, condPHeat_ExtWater0pcnt, dT_plusMinus,
                     condPHeat_ExtWater30pcnt);
