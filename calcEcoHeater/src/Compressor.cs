@@ -210,30 +210,30 @@ namespace calcEcoHeater
         /// </summary>
         public float calc_compressor_CopCoolingHiRps(Csv csv, float Tcond, float Tevap)
         {
-            float Pevap_kW = 0;
-            float Pevap_kW2 = 0;
-            float Pevap_kW3 = 0;
-            float Pevap_kW4 = 0;
+            float cop_1 = 0;
+            float cop_2 = 0;
+            float cop_3 = 0;
+            float cop_4 = 0;
             int offsetFirstRow;
             int offsetFirstCol;
             offsetFirstRow = calculations.calcOffsetToFirstRow(Tcond, 35.0f, 40.0f, 45.0f, 50.0f, 55.0f, 60.0f, 65.0f, 70.0f);
             offsetFirstCol = calculations.calcOffsetToFirstCol(Tevap, -15.0f, -10.0f, -5.0f, 0.0f, 5.0f, 10.0f, 15.0f);
             offsetFirstCol = offsetFirstCol + 1;
             offsetFirstRow = offsetFirstRow + 10; // Tabellen är uppdelad i främre och bakre halvan. Alla innehåller 8 rader.
-            Pevap_kW = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol);
-            Pevap_kW2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol);
-            Pevap_kW3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1);
-            Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1);
+            cop_1 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol);
+            cop_2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol);
+            cop_3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1);
+            cop_4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1);
             // The temperature must come from the unshifted offset, otherwise the axis would be out
             // by 50 K.
             offsetFirstRow = offsetFirstRow - 10;
-            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
-            return paxRps_kW;
+            float copAtTcond_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, cop_1,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, cop_2);
+            float copAtTcond_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, cop_3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, cop_4);
+            float copCooling = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, copAtTcond_1,
+                -15.0f + offsetFirstCol * 5.0f, copAtTcond_2);
+            return copCooling;
         }
 
         /// <summary>
@@ -241,28 +241,28 @@ namespace calcEcoHeater
         /// </summary>
         public float calc_compressor_CopCoolingLoRps(Csv csv, float Tcond, float Tevap)
         {
-            float Pevap_kW = 0;
-            float Pevap_kW2 = 0;
-            float Pevap_kW3 = 0;
-            float Pevap_kW4 = 0;
+            float cop_1 = 0;
+            float cop_2 = 0;
+            float cop_3 = 0;
+            float cop_4 = 0;
             int offsetFirstRow;
             int offsetFirstCol;
             offsetFirstRow = calculations.calcOffsetToFirstRow(Tcond, 35.0f, 40.0f, 45.0f, 50.0f, 55.0f, 60.0f, 65.0f, 70.0f);
             offsetFirstCol = calculations.calcOffsetToFirstCol(Tevap, -15.0f, -10.0f, -5.0f, 0.0f, 5.0f, 10.0f, 15.0f);
             offsetFirstCol = offsetFirstCol + 1;
             offsetFirstRow = offsetFirstRow + 10; // Tabellen är uppdelad i främre och bakre halvan. Alla innehåller 8 rader.
-            Pevap_kW = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 9);
-            Pevap_kW2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 9);
-            Pevap_kW3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1 + 9);
-            Pevap_kW4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1 + 9);
+            cop_1 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 9);
+            cop_2 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 9);
+            cop_3 = csv.readValueFromArray(offsetFirstRow + 2, offsetFirstCol + 1 + 9);
+            cop_4 = csv.readValueFromArray(offsetFirstRow + 3, offsetFirstCol + 1 + 9);
             offsetFirstRow = offsetFirstRow - 10;
-            float paxRps_kW_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW,
-                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW2);
-            float paxRps_kW_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, Pevap_kW3,
-                35.0f + (offsetFirstRow + 1.0f) * 5.0f, Pevap_kW4);
-            float paxRps_kW = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, paxRps_kW_1,
-                -15.0f + offsetFirstCol * 5.0f, paxRps_kW_2);
-            return paxRps_kW;
+            float copAtTcond_1 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, cop_1,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, cop_2);
+            float copAtTcond_2 = calculations.intExtPol2points(Tcond, 35.0f + offsetFirstRow * 5.0f, cop_3,
+                35.0f + (offsetFirstRow + 1.0f) * 5.0f, cop_4);
+            float copCooling = calculations.intExtPol2points(Tevap, -15.0f + (offsetFirstCol - 1.0f) * 5.0f, copAtTcond_1,
+                -15.0f + offsetFirstCol * 5.0f, copAtTcond_2);
+            return copCooling;
         }
 
         /// <summary>
